@@ -1,0 +1,81 @@
+using Microsoft.Win32;
+using System;
+
+/// <summary>
+/// Per-user entry with priority 10. On the standalone platform it substitutes a fixed product name.
+/// </summary>
+class CurrentUserEntry : RegistryEntryBase
+{
+    public override int Priority => 10;
+
+    public override int Index => 0;
+
+    /// <summary>
+    /// Keep this in step with ProductName below. Both must return the same fixed name on the
+    /// standalone platform.
+    /// </summary>
+    protected override string GetProductName()
+    {
+        if (GetPlatform() == PlatformKind.Standalone)
+            return StringTable.jt(-1652478427);
+
+        return base.GetProductName();
+    }
+
+    public override string ProductName
+    {
+        get
+        {
+            if (GetPlatform() == PlatformKind.Standalone)
+                return StringTable.jt(-1652478427);
+
+            return base.ProductName;
+        }
+    }
+
+    /// <summary>
+    /// A file lookup resolves as a directory and then appends a fixed suffix. A null result from
+    /// the base passes through without the suffix.
+    /// </summary>
+    public override string ResolveName(string name, PathKind kind)
+    {
+        if (kind == PathKind.File)
+        {
+            string path = base.ResolveName(name, PathKind.Directory);
+            if (path != null)
+                path += StringTable.jt(-1652478444);
+
+            return path;
+        }
+
+        return base.ResolveName(name, kind);
+    }
+
+    /// <summary>
+    /// Removes registry entries of the tool
+    /// </summary>
+    public override void InstallRoot()
+    {
+        base.InstallRoot();
+
+        if (GetPlatform() == PlatformKind.InstallSystem)
+        {
+            // Priority is 10 in this class, so this branch is skipped only by a subclass that
+            // overrides Priority.
+            if (Priority == 10)
+            {
+                // Best effort. A missing key is skipped, and any failure, including DeleteValue on
+                // an absent value, is swallowed so uninstall continues.
+                try
+                {
+                    using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(StringTable.jt(-1652478458), true))
+                        if (key != null)
+                            key.DeleteValue(StringTable.jt(-1652478386));
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+}

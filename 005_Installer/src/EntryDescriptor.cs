@@ -1,0 +1,9 @@
+/// <summary>
+/// Carries a fixed priority of 15 and index 0, with no behavior of its own.
+/// </summary>
+sealed class EntryDescriptor : EntryBase
+{
+    public override int Priority => 15;
+
+    public override int Index => 0;
+}

@@ -1,0 +1,15 @@
+using Microsoft.Win32;
+using System.Collections.Generic;
+
+static class EnumerationSources
+{
+    /// <summary>
+    /// Enumerates lazily. Each subkey is opened writable as it is reached, and the caller must
+    /// dispose every yielded key.
+    /// </summary>
+    public static IEnumerable<RegistryKey> EnumerateSubkeys(SourceNode registryKey)
+    {
+        foreach (string x in registryKey.GetSubKeyNamesFlat())
+            yield return registryKey.OpenSubKey(x, true);
+    }
+}
