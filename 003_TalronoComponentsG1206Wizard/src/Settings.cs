@@ -17,11 +17,11 @@ namespace Talrono.Components.G1206.Wizard
         {
             get
             {
-                return (Point)this[global::ae.dh(0x19C9A743)];
+                return (Point)this[StringTable.GetString(0x19C9A743)];
             }
             set
             {
-                this[global::ae.dh(0x19C9A743)] = value;
+                this[StringTable.GetString(0x19C9A743)] = value;
             }
         }
 
@@ -32,11 +32,11 @@ namespace Talrono.Components.G1206.Wizard
         {
             get
             {
-                return (FormWindowState)this[global::ae.dh(0x19C9A763)];
+                return (FormWindowState)this[StringTable.GetString(0x19C9A763)];
             }
             set
             {
-                this[global::ae.dh(0x19C9A763)] = value;
+                this[StringTable.GetString(0x19C9A763)] = value;
             }
         }
 
@@ -46,11 +46,11 @@ namespace Talrono.Components.G1206.Wizard
         {
             get
             {
-                return (Size)this[global::ae.dh(0x19C9A706)];
+                return (Size)this[StringTable.GetString(0x19C9A706)];
             }
             set
             {
-                this[global::ae.dh(0x19C9A706)] = value;
+                this[StringTable.GetString(0x19C9A706)] = value;
             }
         }
 

@@ -94,7 +94,7 @@ static partial class SdkLocator
     static IEnumerable<(string Path, Architecture? Architecture)> EnumerateEnvironmentRoots()
     {
         {
-            string? path = NormalizePath(Environment.GetEnvironmentVariable(Literals.Get(527103628)));
+            string? path = NormalizePath(Environment.GetEnvironmentVariable(StringTable.GetString(527103628)));
             // Directory.Exists returns false for null, so an unset variable is skipped without a
             // separate check.
             if (Directory.Exists(path))
@@ -102,7 +102,7 @@ static partial class SdkLocator
         }
 
         {
-            string? path = NormalizePath(Environment.GetEnvironmentVariable(Literals.Get(527103678)));
+            string? path = NormalizePath(Environment.GetEnvironmentVariable(StringTable.GetString(527103678)));
             // Unlike the first variable, this root is always tagged as x86.
             if (Directory.Exists(path))
                 yield return (path, Architecture.X86);
@@ -112,13 +112,13 @@ static partial class SdkLocator
     static IEnumerable<string> EnumerateHostDirectories()
     {
         {
-            string? path = NormalizeSearchPath(Environment.GetEnvironmentVariable(Literals.Get(527103317)));
+            string? path = NormalizeSearchPath(Environment.GetEnvironmentVariable(StringTable.GetString(527103317)));
             if (Directory.Exists(path))
                 yield return path;
         }
 
         {
-            string? path = NormalizePath(Environment.GetEnvironmentVariable(Literals.Get(527103308)));
+            string? path = NormalizePath(Environment.GetEnvironmentVariable(StringTable.GetString(527103308)));
             if (Directory.Exists(path))
                 yield return path;
         }
@@ -130,11 +130,11 @@ static partial class SdkLocator
         {
             public static IEnumerable<SdkCandidate> EnumerateCandidates(Interval<Version> versions)
             {
-                string path = Literals.Get(527103424);
+                string path = StringTable.GetString(527103424);
                 if (PackageLocator.IsSdkRoot(path))
                     yield return new SdkCandidate(path, null);
 
-                path = Literals.Get(527103462);
+                path = StringTable.GetString(527103462);
                 if (PackageLocator.IsSdkRoot(path))
                     yield return new SdkCandidate(path, Architecture.X64);
             }
@@ -147,7 +147,7 @@ static partial class SdkLocator
                 foreach (var configFile in ConfigFileLocator.EnumerateConfigFiles(ConfigFileScope.Default))
                 {
                     var document = ConfigReader.Load(configFile);
-                    foreach (var element in document.SelectElements(Literals.Get(527103360), ElementSearchOption.None))
+                    foreach (var element in document.SelectElements(StringTable.GetString(527103360), ElementSearchOption.None))
                     {
                         string path = document.GetElementPath(element);
                         if (IsSdkRoot(path))
@@ -161,11 +161,11 @@ static partial class SdkLocator
         {
             public static IEnumerable<SdkCandidate> EnumerateCandidates(Interval<Version> versions)
             {
-                string path = Literals.Get(527103290);
+                string path = StringTable.GetString(527103290);
                 if (PackageLocator.IsSdkRoot(path))
                     yield return new SdkCandidate(path, null);
 
-                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), Literals.Get(527103442));
+                path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), StringTable.GetString(527103442));
                 if (PackageLocator.IsSdkRoot(path))
                     yield return new SdkCandidate(path, null);
 
@@ -181,13 +181,13 @@ static partial class SdkLocator
                     if (!versions.Overlaps(range))
                         yield break;
 
-                    string baseDirectory = Literals.Get(527103254);
+                    string baseDirectory = StringTable.GetString(527103254);
                     if (!Directory.Exists(baseDirectory))
                         yield break;
 
                     foreach (string directory in Directory.EnumerateDirectories(
                         baseDirectory,
-                        string.Format(Literals.Get(527103244), version.Major, version.Major)))
+                        string.Format(StringTable.GetString(527103244), version.Major, version.Major)))
                     {
                         if (PackageLocator.IsSdkRoot(directory))
                             yield return new SdkCandidate(directory, null);
@@ -205,7 +205,7 @@ static partial class SdkLocator
                 // resolve to the 32-bit locations. So only x86 roots are looked up here.
                 if (processArchitecture == Architecture.X86)
                 {
-                    string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), Literals.Get(527207010));
+                    string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), StringTable.GetString(527207010));
                     if (IsSdkRoot(path))
                         yield return new SdkCandidate(path, Architecture.X86);
 
@@ -215,20 +215,20 @@ static partial class SdkLocator
                 else
                 {
                     string programFilesX86 = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86);
-                    string path = Path.Combine(programFilesX86, Literals.Get(527207010));
+                    string path = Path.Combine(programFilesX86, StringTable.GetString(527207010));
                     if (IsSdkRoot(path))
                         yield return new SdkCandidate(path, Architecture.X86);
 
                     // Nullify turns an empty variable into null, so an empty value falls back to
                     // the special folder.
                     string programFiles =
-                        Talrono.FX.Empty.Nullify(Environment.GetEnvironmentVariable(Literals.Get(527094761))) ??
+                        Talrono.FX.Empty.Nullify(Environment.GetEnvironmentVariable(StringTable.GetString(527094761))) ??
                         Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
                     // When both folders resolve to the same place, checking the second would yield
                     // the same root again under another architecture.
                     if (!Talrono.FX.IO.FileSystem.PathsAreEquivalent(programFiles, programFilesX86))
                     {
-                        path = Path.Combine(programFiles, Literals.Get(527207010));
+                        path = Path.Combine(programFiles, StringTable.GetString(527207010));
                         if (IsSdkRoot(path))
                             yield return new SdkCandidate(path, processArchitecture);
                     }
@@ -267,7 +267,7 @@ static partial class SdkLocator
                 // Because this is an iterator, both keys stay open across each yield. They are
                 // released only when enumeration finishes or the enumerator is disposed.
                 using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view))
-                using (var key = baseKey.OpenSubKey(Literals.Get(527103173)))
+                using (var key = baseKey.OpenSubKey(StringTable.GetString(527103173)))
                 {
                     if (key == null)
                         yield break;
@@ -277,11 +277,11 @@ static partial class SdkLocator
                     foreach (string name in key.GetSubKeyNames())
                     {
                         Architecture architecture;
-                        if (name.Equals(Literals.Get(527247509), StringComparison.OrdinalIgnoreCase))
+                        if (name.Equals(StringTable.GetString(527247509), StringComparison.OrdinalIgnoreCase))
                             architecture = Architecture.X86;
-                        else if (name.Equals(Literals.Get(527092841), StringComparison.OrdinalIgnoreCase))
+                        else if (name.Equals(StringTable.GetString(527092841), StringComparison.OrdinalIgnoreCase))
                             architecture = Architecture.X64;
-                        else if (name.Equals(Literals.Get(527247544), StringComparison.OrdinalIgnoreCase))
+                        else if (name.Equals(StringTable.GetString(527247544), StringComparison.OrdinalIgnoreCase))
                             architecture = Architecture.Arm64;
                         else
                             continue;
@@ -294,19 +294,19 @@ static partial class SdkLocator
                             // A string value directly under the architecture key takes precedence.
                             // A missing value or one of another type falls through to the nested
                             // key.
-                            if (architectureKey.GetValue(Literals.Get(527103211)) is string path)
+                            if (architectureKey.GetValue(StringTable.GetString(527103211)) is string path)
                             {
                                 if (Directory.Exists(path))
                                     yield return new SdkCandidate(path, architecture);
                             }
                             else
                             {
-                                using (var nestedKey = architectureKey.OpenSubKey(Literals.Get(527103105)))
+                                using (var nestedKey = architectureKey.OpenSubKey(StringTable.GetString(527103105)))
                                 {
                                     if (nestedKey == null)
                                         continue;
 
-                                    string? nestedPath = nestedKey.GetValue(Literals.Get(527201317)) as string;
+                                    string? nestedPath = nestedKey.GetValue(StringTable.GetString(527201317)) as string;
                                     // A missing or non-string value becomes null here, and
                                     // Directory.Exists rejects it.
                                     if (Directory.Exists(nestedPath))
@@ -321,23 +321,23 @@ static partial class SdkLocator
             static IEnumerable<SdkCandidate> EnumerateInstallLocations(RegistryView view, Architecture? architecture)
             {
                 using (var baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, view))
-                using (var key = baseKey.OpenSubKey(Literals.Get(527103084)))
+                using (var key = baseKey.OpenSubKey(StringTable.GetString(527103084)))
                 {
                     if (key == null)
                         yield break;
 
-                    using (var subKey = key.OpenSubKey(Literals.Get(527102986)))
+                    using (var subKey = key.OpenSubKey(StringTable.GetString(527102986)))
                     {
                         // A missing subkey leaves the path null, so it is skipped by the check
                         // below.
-                        string? path = subKey?.GetValue(Literals.Get(527096401)) as string;
+                        string? path = subKey?.GetValue(StringTable.GetString(527096401)) as string;
                         if (Directory.Exists(path))
                             yield return new SdkCandidate(path, architecture);
                     }
 
-                    using (var subKey = key.OpenSubKey(Literals.Get(527103022)))
+                    using (var subKey = key.OpenSubKey(StringTable.GetString(527103022)))
                     {
-                        string? path = subKey?.GetValue(Literals.Get(527096401)) as string;
+                        string? path = subKey?.GetValue(StringTable.GetString(527096401)) as string;
                         if (Directory.Exists(path))
                             yield return new SdkCandidate(path, architecture);
                     }

@@ -17,7 +17,7 @@ class CurrentUserEntry : RegistryEntryBase
     protected override string GetProductName()
     {
         if (GetPlatform() == PlatformKind.Standalone)
-            return StringTable.jt(-1652478427);
+            return StringTable.GetString(-1652478427);
 
         return base.GetProductName();
     }
@@ -27,7 +27,7 @@ class CurrentUserEntry : RegistryEntryBase
         get
         {
             if (GetPlatform() == PlatformKind.Standalone)
-                return StringTable.jt(-1652478427);
+                return StringTable.GetString(-1652478427);
 
             return base.ProductName;
         }
@@ -43,7 +43,7 @@ class CurrentUserEntry : RegistryEntryBase
         {
             string path = base.ResolveName(name, PathKind.Directory);
             if (path != null)
-                path += StringTable.jt(-1652478444);
+                path += StringTable.GetString(-1652478444);
 
             return path;
         }
@@ -68,9 +68,9 @@ class CurrentUserEntry : RegistryEntryBase
                 // an absent value, is swallowed so uninstall continues.
                 try
                 {
-                    using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(StringTable.jt(-1652478458), true))
+                    using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(StringTable.GetString(-1652478458), true))
                         if (key != null)
-                            key.DeleteValue(StringTable.jt(-1652478386));
+                            key.DeleteValue(StringTable.GetString(-1652478386));
                 }
                 catch (Exception)
                 {

@@ -25,15 +25,15 @@ sealed class RegistryPath
             HiveKind.Local => ProductNameSource.InstanceHolder.Instance,
             HiveKind.LocalMachineCommon => CommonNameSource.InstanceHolder.Instance,
             HiveKind.LocalMachineTopLevel => TopLevelNameSource.ClassHives.Instance,
-            _ => throw new NotImplementedException(StringTable.jt(-1652479587))
+            _ => throw new NotImplementedException(StringTable.GetString(-1652479587))
         });
 
-        var sb = new StringBuilder(StringTable.jt(-1652479497));
+        var sb = new StringBuilder(StringTable.GetString(-1652479497));
 
         // IntPtr.Size is 8 only in a 64-bit process, so the path gets the extra segment only then
         // and differs between 32-bit and 64-bit runs.
         if (IntPtr.Size == 8)
-            sb.Append(StringTable.jt(-1652479520));
+            sb.Append(StringTable.GetString(-1652479520));
 
         sb.Append('\\');
         sb.Append(m_RegistryView.DisplayName);
@@ -54,7 +54,7 @@ sealed class RegistryPath
     {
         string key = GetPath();
         if (subKeyName != null)
-            key = key + StringTable.jt(-1652479531) + subKeyName;
+            key = key + StringTable.GetString(-1652479531) + subKeyName;
 
         RegistryKey subKey;
 
@@ -64,7 +64,7 @@ sealed class RegistryPath
             subKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key, true);
 
         if (subKey == null)
-            throw new Exception(string.Format(StringTable.jt(-1652478206), key));
+            throw new Exception(string.Format(StringTable.GetString(-1652478206), key));
 
         return subKey;
     }

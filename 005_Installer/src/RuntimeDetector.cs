@@ -25,10 +25,10 @@ static class RuntimeDetector
 
         var frameworkDescription = RuntimeInformation.FrameworkDescription;
 
-        if (!frameworkDescription.StartsWith(StringTable.jt(-1652477122), StringComparison.Ordinal))
+        if (!frameworkDescription.StartsWith(StringTable.GetString(-1652477122), StringComparison.Ordinal))
             return null;
 
-        if (Type.GetType(StringTable.jt(-1652477152)) != null)
+        if (Type.GetType(StringTable.GetString(-1652477152)) != null)
             return null;
 
         return new RuntimeDescriptor(Environment.Version, frameworkDescription);

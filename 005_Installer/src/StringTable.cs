@@ -1,4 +1,5 @@
 using System.Collections.Concurrent;
+using System.Globalization;
 using System.IO;
 
 static partial class StringTable
@@ -8,6 +9,11 @@ static partial class StringTable
     /// </summary>
     private static readonly ConcurrentDictionary<int, string> m_Cache = new ConcurrentDictionary<int, string>();
     private static StreamBuffer m_StreamBuffer;
+
+    /// <summary>
+    /// Stand-in lookup: gives an opaque token for a hidden string, <c>s</c> followed by its id; it decodes nothing.
+    /// </summary>
+    public static string GetString(int id) => m_Cache.GetOrAdd(id, key => "s" + key.ToString(CultureInfo.InvariantCulture));
 
     private sealed class StreamBuffer
     {
