@@ -21,7 +21,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         /// </summary>
         IEnumerable<string> StoreFiles()
         {
-            string dir = GetStoreDir();
+            string dir = GetRootInstallationPath();
 
             // Each dependency is listed only when it was loaded from outside the global assembly
             // cache; a copy already in the cache needs no file in the store folder.
@@ -65,8 +65,8 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             yield return Path.Combine(dir, "");
             yield return Path.Combine(dir, "", "");
 
-            yield return GetMainFilePath();
-            yield return GetAuxiliaryFilePath();
+            yield return GetAddInInstallerPath();
+            yield return GetProtectedConfigurationToolPath();
 
             yield return Path.Combine(dir, "", "");
         }
@@ -86,13 +86,13 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             IEnumerable<Architecture> architectures;
             if (platformOnly)
             {
-                architectures = new SingletonEnumerable<Architecture>(platform);
+                architectures = new SingleItemList<Architecture>(platform);
             }
             else
             {
                 // The process architecture can differ from the platform's, as with a 32-bit
                 // process on a 64-bit machine, so both are offered.
-                architectures = new ArrayEnumerable<Architecture>(new[] { RuntimeInformation.ProcessArchitecture, platform });
+                architectures = new[] { RuntimeInformation.ProcessArchitecture, platform };
                 // An Arm64 platform also gets an X64 item, so x64 builds are covered on Arm64
                 // machines.
                 if (platform == Architecture.Arm64)
@@ -103,7 +103,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
 
             var template = matcher.GetTemplate();
-            string mainFilePath = GetMainFilePath();
+            string mainFilePath = GetAddInInstallerPath();
 
             // Intersect keeps only architectures the template supports.
             foreach (var architecture in architectures.Intersect(template.GetArchitectures()))
@@ -117,5 +117,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                 yield return item;
             }
         }
+
+        static Architecture GetPlatformArchitecture() => RuntimeInformation.OSArchitecture;
     }
 }

@@ -286,9 +286,9 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         {
             try
             {
-                foreach (var host in GetInstallerHosts(true))
+                foreach (var host in StoreItems(true))
                 {
-                    foreach (string assemblyPath in GetInstallerAssemblyPaths())
+                    foreach (string assemblyPath in StoreFiles())
                     {
                         if (!File.Exists(assemblyPath))
                         {
@@ -333,10 +333,10 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         {
             try
             {
-                foreach (var host in GetInstallerHosts(false))
+                foreach (var host in StoreItems(false))
                 {
                     // Assemblies are removed in the reverse of the order they were installed in.
-                    foreach (string assemblyPath in GetInstallerAssemblyPaths().Reverse())
+                    foreach (string assemblyPath in StoreFiles().Reverse())
                     {
                         try
                         {
@@ -415,7 +415,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                         .Append(OptionsArgumentSuffix);
                 }
 
-                ProcessRunner.Execute(toolPath, commandLine.ToString());
+                ProcessCapture.RunProcess(toolPath, commandLine.ToString());
             }
             catch (Exception ex)
             {
@@ -428,7 +428,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         {
             try
             {
-                ProcessRunner.Execute(GetAddInInstallerPath(), CommandLine.Build(ApplyArgumentPrefix + action));
+                ProcessCapture.RunProcess(GetAddInInstallerPath(), CommandLine.Build(ApplyArgumentPrefix + action));
             }
             catch (Exception ex)
             {
@@ -891,19 +891,17 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         {
             string tempDirectoryPath = GetTempDirectoryPath();
             Directory.CreateDirectory(tempDirectoryPath);
-            ShellCommand.Execute(
+            ProcessCapture.RunProcess(
                 SystemTools.GetAccessControlToolPath(),
-                ConfigureTempDirectoryArgumentsPrefix + ShellCommand.EscapeArgument(tempDirectoryPath) + TempDirectoryArgumentsSuffix,
-                null);
+                ConfigureTempDirectoryArgumentsPrefix + CommandLine.Build(tempDirectoryPath) + TempDirectoryArgumentsSuffix);
         }
 
         void UnconfigureTempDirectory()
         {
             string tempDirectoryPath = GetTempDirectoryPath();
-            ShellCommand.Execute(
+            ProcessCapture.RunProcess(
                 SystemTools.GetAccessControlToolPath(),
-                UnconfigureTempDirectoryArgumentsPrefix + ShellCommand.EscapeArgument(tempDirectoryPath) + TempDirectoryArgumentsSuffix,
-                null);
+                UnconfigureTempDirectoryArgumentsPrefix + CommandLine.Build(tempDirectoryPath) + TempDirectoryArgumentsSuffix);
         }
 
         static string GetTempDirectoryPath() => Path.Combine(Path.GetTempPath(), "Eazfuscator.NET");

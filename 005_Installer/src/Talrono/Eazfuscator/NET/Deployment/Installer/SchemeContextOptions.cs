@@ -1,0 +1,10 @@
+namespace Talrono.Eazfuscator.NET.Deployment.Installer
+{
+    /// <summary>
+    /// Options of a <see cref="SchemeContext"/>.
+    /// </summary>
+    enum SchemeContextOptions
+    {
+        None
+    }
+}
