@@ -1,0 +1,9 @@
+internal enum SyntaxKind {
+    None,
+    Identifier,
+    KeywordInjector,
+    KeywordExportedInjector,
+    KeywordPublicExportedInjector,
+    KeywordInternalInjector,
+    KeywordPrivateInjector
+}
