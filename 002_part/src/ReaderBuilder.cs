@@ -20,4 +20,8 @@ internal sealed partial class ReaderBuilder
 		}
 		oj(bb.dhh());
 	}
+	private void oj(System.Uri uri)
+	{
+		baseUri = uri;
+	}
 }

@@ -19,4 +19,8 @@ internal abstract partial class TextValueBase
 		// A null prefix becomes empty, so prefix is never null after this constructor.
 		this.prefix = prefix ?? string.Empty;
 	}
+	protected void ob(string text)
+	{
+		this.value = text;
+	}
 }

@@ -1,0 +1,12 @@
+/// <summary>
+/// One scope of a writer, with the value that it holds.
+/// </summary>
+internal sealed class ScopeItem
+{
+	public object Value { get; private set; }
+	
+	public void awv(object value)
+	{
+		Value = value;
+	}
+}

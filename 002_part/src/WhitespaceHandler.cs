@@ -1,0 +1,12 @@
+/// <summary>
+/// Tells whether a reader keeps whitespace as it is.
+/// </summary>
+internal sealed class WhitespaceHandler
+{
+	private bool preserve;
+	
+	public void kt(bool preserve)
+	{
+		this.preserve = preserve;
+	}
+}
