@@ -204,7 +204,7 @@ sealed class ProcessCommand : CommandBase
     void Collect(IEnumerable<string> args, CancellationToken cancellationToken)
     {
         // The tool is located for the chosen architecture, which defaults to the OS architecture.
-        var fileName = GetContext().Locate(StringTable.GetString(-1652477542), GetArchitecture());
+        var fileName = GetContext().FindToolFor(StringTable.GetString(-1652477542), GetArchitecture());
 
         ProcessStartInfo psi = new ProcessStartInfo(fileName)
         {

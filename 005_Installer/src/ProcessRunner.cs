@@ -29,8 +29,8 @@ static class ProcessRunner
         proc.Start();
 
         var stdin = proc.StandardInput;
-        // The script goes in as base64 of its UTF-8 bytes, so stdin carries only ASCII characters.
-        stdin.Write(Convert.ToBase64String(Encoding.UTF8.GetBytes(script)));
+        // The script's text goes in as is: "-command -" reads commands from stdin.
+        stdin.Write(script);
         // Closing stdin ends the input that "-command -" reads. Without it the shell waits for
         // more and WaitForExit never returns.
         stdin.Close();
@@ -59,8 +59,8 @@ static class ProcessRunner
         proc.Start();
 
         var stdin = proc.StandardInput;
-        await stdin.WriteAsync(Convert.ToBase64String(Encoding.UTF8.GetBytes(script))).ConfigureAwait(false);
-        // Flushed before Close so the whole encoded script is written before input ends.
+        await stdin.WriteAsync(script).ConfigureAwait(false);
+        // Flushed before Close so the whole script is written before input ends.
         await stdin.FlushAsync().ConfigureAwait(false);
         stdin.Close();
 

@@ -31,6 +31,6 @@ static class RuntimeDetector
         if (Type.GetType(StringTable.GetString(-1652477152)) != null)
             return null;
 
-        return new RuntimeDescriptor(Environment.Version, frameworkDescription);
+        return new RuntimeInfo(Environment.Version, frameworkDescription);
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
+using Resources = Talrono.Eazfuscator.NET.Deployment.Installer.Resources;
 
 /// <summary>
 /// Locates toolset files that match the current computing environment.

@@ -1,0 +1,6 @@
+/// <summary>
+/// The Windows shell library.
+/// </summary>
+interface IShell32
+{
+}
