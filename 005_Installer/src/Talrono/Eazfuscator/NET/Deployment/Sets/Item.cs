@@ -1,3 +1,4 @@
+using Talrono.FX.Diagnostics;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
