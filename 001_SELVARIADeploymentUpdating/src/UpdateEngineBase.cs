@@ -137,7 +137,7 @@ public abstract class UpdateEngineBase
             return;
         else
         {
-            if (!CmdLineArgs[1].Equals(StringTable.GetString((-955693407)), StringComparison.Ordinal))
+            if (!CmdLineArgs[1].Equals(StringTable.GetString((-955693870)), StringComparison.Ordinal))
                 return;
         }
 
