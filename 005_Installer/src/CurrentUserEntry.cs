@@ -6,30 +6,35 @@ using System;
 /// </summary>
 class CurrentUserEntry : RegistryEntryBase
 {
+    public CurrentUserEntry(PlatformKind platform)
+        : base(platform)
+    {
+    }
+
     public override int Priority => 10;
 
     public override int Index => 0;
 
     /// <summary>
-    /// Keep this in step with ProductName below. Both must return the same fixed name on the
+    /// Keep this in step with OriginalExecutableName below. Both must return the same fixed name on the
     /// standalone platform.
     /// </summary>
-    protected override string GetProductName()
+    protected override string GetVersionNumber()
     {
         if (GetPlatform() == PlatformKind.Standalone)
             return StringTable.GetString(-1652478427);
 
-        return base.GetProductName();
+        return base.GetVersionNumber();
     }
 
-    public override string ProductName
+    public override string OriginalExecutableName
     {
         get
         {
             if (GetPlatform() == PlatformKind.Standalone)
                 return StringTable.GetString(-1652478427);
 
-            return base.ProductName;
+            return base.OriginalExecutableName;
         }
     }
 
@@ -37,26 +42,26 @@ class CurrentUserEntry : RegistryEntryBase
     /// A file lookup resolves as a directory and then appends a fixed suffix. A null result from
     /// the base passes through without the suffix.
     /// </summary>
-    public override string ResolveName(string name, PathKind kind)
+    public override string ResolveRoot(string name, PathKind kind)
     {
         if (kind == PathKind.File)
         {
-            string path = base.ResolveName(name, PathKind.Directory);
+            string path = base.ResolveRoot(name, PathKind.Directory);
             if (path != null)
                 path += StringTable.GetString(-1652478444);
 
             return path;
         }
 
-        return base.ResolveName(name, kind);
+        return base.ResolveRoot(name, kind);
     }
 
     /// <summary>
     /// Removes registry entries of the tool
     /// </summary>
-    public override void InstallRoot()
+    public override void FixInstallationDirectory()
     {
-        base.InstallRoot();
+        base.FixInstallationDirectory();
 
         if (GetPlatform() == PlatformKind.InstallSystem)
         {

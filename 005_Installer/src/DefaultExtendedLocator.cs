@@ -1,5 +1,10 @@
 class DefaultExtendedLocator : ExtendedLocator
 {
+    public DefaultExtendedLocator(PlatformKind platform)
+        : base(platform)
+    {
+    }
+
     /// <summary>
     /// Fixed values: every instance reports Priority 12 and Index 0.
     /// </summary>

@@ -3,6 +3,11 @@
 /// </summary>
 sealed class EntryDescriptor : EntryBase
 {
+    public EntryDescriptor(PlatformKind platform)
+        : base(platform)
+    {
+    }
+
     public override int Priority => 15;
 
     public override int Index => 0;

@@ -7,9 +7,9 @@ static class EnumerationSources
     /// Enumerates lazily. Each subkey is opened writable as it is reached, and the caller must
     /// dispose every yielded key.
     /// </summary>
-    public static IEnumerable<RegistryKey> EnumerateSubkeys(SourceNode registryKey)
+    public static IEnumerable<RegistryKey> EnumerateSubkeys(RegistryKey registryKey)
     {
-        foreach (string x in registryKey.GetSubKeyNamesFlat())
+        foreach (string x in registryKey.GetSubKeyNames())
             yield return registryKey.OpenSubKey(x, true);
     }
 }

@@ -26,7 +26,7 @@ sealed class InstallationDetector
                 m_Locator = new ExtendedLocator(GetPlatform());
                 break;
             case InstallationKind.Professional:
-                m_Locator = new AlternateLocator(GetPlatform());
+                m_Locator = new DefaultExtendedLocator(GetPlatform());
                 break;
             case InstallationKind.Community:
                 m_Locator = new EntryBase(GetPlatform());

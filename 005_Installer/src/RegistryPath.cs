@@ -23,7 +23,7 @@ sealed class RegistryPath
         m_RegistryView = (m_TargetConfiguration switch
         {
             HiveKind.Local => ProductNameSource.InstanceHolder.Instance,
-            HiveKind.LocalMachineCommon => CommonNameSource.InstanceHolder.Instance,
+            HiveKind.LocalMachineCommon => DefaultProductNameSource.InstanceHolder.Instance,
             HiveKind.LocalMachineTopLevel => TopLevelNameSource.ClassHives.Instance,
             _ => throw new NotImplementedException(StringTable.GetString(-1652479587))
         });

@@ -1,0 +1,14 @@
+/// <summary>
+/// Locator of the Community kind: path suffix "Confuser14.0".
+/// </summary>
+class EntryBase : DefaultExtendedLocator
+{
+    public EntryBase(PlatformKind platform)
+        : base(platform)
+    {
+    }
+
+    public override int Priority => 14;
+
+    public override int Index => 0;
+}

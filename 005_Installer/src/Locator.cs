@@ -1,0 +1,13 @@
+/// <summary>
+/// What InstallationDetector reads from the locator it picks for an installation kind.
+/// </summary>
+internal interface Locator
+{
+    string InstallRoot { get; }
+
+    int Priority { get; }
+
+    int Index { get; }
+
+    string OriginalExecutableName { get; }
+}

@@ -1,0 +1,6 @@
+enum PathKind
+{
+    Default,
+    File,
+    Directory
+}

@@ -1,0 +1,14 @@
+/// <summary>
+/// Locator of the Standard kind: path suffix "Confuser9.0".
+/// </summary>
+class RegistryEntryBase : InstallationLocator
+{
+    public RegistryEntryBase(PlatformKind platform)
+        : base(platform)
+    {
+    }
+
+    public override int Priority => 9;
+
+    public override int Index => 0;
+}
