@@ -5,7 +5,7 @@ using System.IO;
 /// Chooses a locator from the installation kind and captures its install root once, at
 /// construction.
 /// </summary>
-sealed class InstallationDetector
+sealed partial class InstallationDetector
 {
     public InstallationDetector(InstallationKind kind, PlatformKind platform)
     {

@@ -21,7 +21,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         {
             try
             {
-                foreach (var version in VisualStudioInstance.InstalledVersions)
+                foreach (var version in InstallationDetector.InstalledVersions)
                 {
                     if (version.IsExpressUsed())
                         return true;
@@ -49,7 +49,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                 return false;
 
             // Process names are compared case-insensitively against every edition's names.
-            return VisualStudioInstance.GetProcessNames(VisualStudioEditions.All).Contains(name, StringComparer.OrdinalIgnoreCase);
+            return InstallationDetector.GetProcessNames(VisualStudioEditions.All).Contains(name, StringComparer.OrdinalIgnoreCase);
         }
 
         static bool IsVisualStudioProcess(Process p)

@@ -158,7 +158,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
         string GetProtectedConfigurationToolPath() => Path.Combine(GetRootInstallationPath(), ProtectedConfigurationToolFileName);
 
-        static bool HasExistingComponent(Product product)
+        static bool HasExistingComponent(InstallationDetector product)
         {
             var state = product.GetState();
             // This relies on the ordering of ProductState: any state at or beyond Absent means
@@ -174,13 +174,13 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             return true;
         }
 
-        void RegisterProductComponent(Product product)
+        void RegisterProductComponent(InstallationDetector product)
         {
             try
             {
                 if (HasExistingComponent(product))
                 {
-                    product.GetIntegration().Register(
+                    product.GetHelper().Register(
                         AddInRegistrationName,
                         GetAddInInstallerPath(),
                         null,
@@ -200,12 +200,12 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
         }
 
-        void UnregisterProductComponent(Product product)
+        void UnregisterProductComponent(InstallationDetector product)
         {
             try
             {
                 if (HasExistingComponent(product))
-                    product.GetIntegration().Unregister(AddInRegistrationName);
+                    product.GetHelper().Unregister(AddInRegistrationName);
             }
             catch (Exception ex)
             {
@@ -358,7 +358,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
         }
 
-        static IEnumerable<Product> GetProducts() => ProductCatalog.GetProducts(ProductKinds.All);
+        static IEnumerable<InstallationDetector> GetProducts() => ProductCatalog.GetProducts(ProductKinds.All);
 
         void Install()
         {
@@ -367,7 +367,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             // Reset before the loop because RegisterProductComponent only ever ORs into this flag.
             _isProductSettingsExisting = false;
 
-            foreach (Product product in GetProducts())
+            foreach (InstallationDetector product in GetProducts())
                 RegisterProductComponent(product);
 
             RegisterProductComponents(true);
@@ -457,7 +457,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
             RegisterProductComponents(false);
 
-            foreach (Product product in GetProducts())
+            foreach (InstallationDetector product in GetProducts())
                 UnregisterProductComponent(product);
 
             UnregisterInstallerAssemblies();

@@ -1,0 +1,4 @@
+enum IntegrationRegistrationOptions
+{
+    None
+}

@@ -1,0 +1,4 @@
+enum ProductKinds
+{
+    All
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// ProductInstaller.HasExistingComponent relies on the order: present states, then Partial, then
+/// Absent.
+/// </summary>
+enum ProductState
+{
+    Installed,
+    Partial,
+    Absent
+}

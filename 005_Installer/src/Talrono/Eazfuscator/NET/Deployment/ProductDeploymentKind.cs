@@ -1,0 +1,8 @@
+namespace Talrono.Eazfuscator.NET.Deployment
+{
+    enum ProductDeploymentKind
+    {
+        Installed,
+        Debug
+    }
+}

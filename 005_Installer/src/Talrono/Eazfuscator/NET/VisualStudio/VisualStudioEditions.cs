@@ -1,0 +1,7 @@
+namespace Talrono.Eazfuscator.NET.VisualStudio
+{
+    enum VisualStudioEditions
+    {
+        All
+    }
+}
