@@ -5,7 +5,7 @@ using System.IO;
 /// Chooses a locator from the installation kind and captures its install root once, at
 /// construction.
 /// </summary>
-sealed class InstallationDetector
+sealed partial class InstallationDetector
 {
     public InstallationDetector(InstallationKind kind, PlatformKind platform)
     {
@@ -26,7 +26,7 @@ sealed class InstallationDetector
                 m_Locator = new ExtendedLocator(GetPlatform());
                 break;
             case InstallationKind.Professional:
-                m_Locator = new AlternateLocator(GetPlatform());
+                m_Locator = new DefaultExtendedLocator(GetPlatform());
                 break;
             case InstallationKind.Community:
                 m_Locator = new EntryBase(GetPlatform());

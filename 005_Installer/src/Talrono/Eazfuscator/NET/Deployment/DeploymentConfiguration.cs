@@ -15,7 +15,6 @@ namespace Talrono.Eazfuscator.NET.Deployment
         public const string SchemesDirectoryName = "Schemes";
         public const string SchemeName = "Product";
         public const string CompanyDirectoryName = "DeveloperTools";
-        public const string VisualStudioProcessName = "devenv";
 
         /// <summary>
         /// A <see cref="System.Guid"/> format letter: the package cache folder's name.
