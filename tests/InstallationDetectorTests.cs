@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Win32;
 using Xunit;
 
@@ -60,7 +61,8 @@ public class InstallationDetectorTests
         Assert.Throws<Exception>(() => path.OpenKey("absent", false));
         var writer = path.GetCache();
         writer.WriteDefaultValue("entry", "value");
-        using (var session = path.OpenKey(@"SOFTWARE\Albetor\Eazfuscator_NET_Deployment_Installer\1.0\UserSession", false))
+        var openSession = typeof(RegistryValueWriter).GetMethod("OpenUserSessionRegistryKey", BindingFlags.NonPublic | BindingFlags.Instance);
+        using (var session = (RegistryKey)openSession.Invoke(writer, null))
         using (var entry = session.OpenSubKey("entry"))
             Assert.Equal("value", entry.GetValue(null));
         Assert.True(writer.TryDeleteKey("entry"));

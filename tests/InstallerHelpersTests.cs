@@ -131,10 +131,12 @@ public class InstallerHelpersTests
     public void ProductIdentifierForms()
     {
         var v = new Version(1, 2);
-        Assert.Equal("3.1.Version", ProductIdentifier.ResolveProduct("Talrono.Eazfuscator.NET"));
-        Assert.Equal("3.1.Version.1.2.Dev", ProductIdentifier.ResolveProductVersion("Talrono.Eazfuscator.NET.Internal", v));
-        Assert.Equal("3.Version.1.2", ProductIdentifier.ResolveProductVariant("Talrono.Eazfuscator.NET", v, "major-inverted"));
-        Assert.Equal("Talrono.Eazfuscator.NETX.1.2", ProductIdentifier.ResolveProductVariant("Talrono.Eazfuscator.NETX", v, ""));
+        // The product family's id is the installer's namespace less its last two parts.
+        var family = typeof(Talrono.Eazfuscator.NET.Deployment.Installer.ProductInstaller).Namespace.Replace(".Deployment.Installer", "");
+        Assert.Equal("3.1.Version", ProductIdentifier.ResolveProduct(family));
+        Assert.Equal("3.1.Version.1.2.Dev", ProductIdentifier.ResolveProductVersion(family + ".Internal", v));
+        Assert.Equal("3.Version.1.2", ProductIdentifier.ResolveProductVariant(family, v, "major-inverted"));
+        Assert.Equal(family + "X.1.2", ProductIdentifier.ResolveProductVariant(family + "X", v, ""));
         Assert.Equal("1.2", ProductIdentifier.ResolveProductVersion(null, v));
         Assert.Null(ProductIdentifier.ResolveProduct(null));
         Assert.Throws<FormatException>(() => ProductIdentifier.ResolveProductVariant("x", v, "other"));
