@@ -1,5 +1,3 @@
-using System.Configuration;
-
 namespace Talrono.Components.G1206.Wizard
 {
     internal sealed partial class Settings
@@ -9,20 +7,9 @@ namespace Talrono.Components.G1206.Wizard
         /// </summary>
         public Settings()
         {
-            Rename(nameof(DefaultWindowFormLocation), StringTable.GetString(0x19C9A743));
-            Rename(nameof(DefaultWindowFormState), StringTable.GetString(0x19C9A763));
-            Rename(nameof(DefaultWindowFormClientSize), StringTable.GetString(0x19C9A706));
-        }
-
-        /// <summary>
-        /// A renamed SettingsProperty keeps its attributes and default value.
-        /// </summary>
-        void Rename(string name, string newName)
-        {
-            SettingsProperty property = Properties[name];
-            Properties.Remove(name);
-            property.Name = newName;
-            Properties.Add(property);
+            Properties.Rename(nameof(DefaultWindowFormLocation), StringTable.GetString(0x19C9A743));
+            Properties.Rename(nameof(DefaultWindowFormState), StringTable.GetString(0x19C9A763));
+            Properties.Rename(nameof(DefaultWindowFormClientSize), StringTable.GetString(0x19C9A706));
         }
     }
 }

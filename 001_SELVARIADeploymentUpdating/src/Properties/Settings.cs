@@ -11,19 +11,8 @@ namespace SELVARIA.Deployment.Updating.Properties
     {
         public Settings()
         {
-            Rename(nameof(LastUpdateCheckTime), StringTable.GetString(-955694818));
-            Rename(nameof(RemindTimeout), StringTable.GetString(-955694750));
-        }
-
-        /// <summary>
-        /// A renamed SettingsProperty keeps its attributes and default value.
-        /// </summary>
-        void Rename(string name, string newName)
-        {
-            SettingsProperty property = Properties[name];
-            Properties.Remove(name);
-            property.Name = newName;
-            Properties.Add(property);
+            Properties.Rename(nameof(LastUpdateCheckTime), StringTable.GetString(-955694818));
+            Properties.Rename(nameof(RemindTimeout), StringTable.GetString(-955694750));
         }
 
         [UserScopedSetting]

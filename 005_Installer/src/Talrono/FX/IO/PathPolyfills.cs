@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 namespace Talrono.FX.IO
 {
@@ -11,11 +10,6 @@ namespace Talrono.FX.IO
     public static class PathPolyfills
     {
         static readonly char[] s_Separators = { Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar };
-
-        static StringComparison Comparison =>
-            RuntimeInformation.IsOSPlatform(OSPlatform.Windows) || RuntimeInformation.IsOSPlatform(OSPlatform.OSX)
-                ? StringComparison.OrdinalIgnoreCase
-                : StringComparison.Ordinal;
 
         /// <summary>
         /// Removes one trailing separator, unless the path is a root.
@@ -43,13 +37,13 @@ namespace Talrono.FX.IO
 
             relativeTo = Path.GetFullPath(relativeTo);
             path = Path.GetFullPath(path);
-            if (!string.Equals(Path.GetPathRoot(relativeTo), Path.GetPathRoot(path), Comparison))
+            if (!string.Equals(Path.GetPathRoot(relativeTo), Path.GetPathRoot(path), FileSystem.PathComparison))
                 return path;
 
             var from = relativeTo.Split(s_Separators, StringSplitOptions.RemoveEmptyEntries);
             var to = path.Split(s_Separators, StringSplitOptions.RemoveEmptyEntries);
             int common = 0;
-            while (common < from.Length && common < to.Length && string.Equals(from[common], to[common], Comparison))
+            while (common < from.Length && common < to.Length && string.Equals(from[common], to[common], FileSystem.PathComparison))
                 common++;
 
             var result = string.Join(Path.DirectorySeparatorChar.ToString(), Enumerable.Repeat("..", from.Length - common).Concat(to.Skip(common)));
