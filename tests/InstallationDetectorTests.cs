@@ -50,6 +50,7 @@ public class InstallationDetectorTests
         Assert.Equal(name, entry.OriginalExecutableName);
         Assert.EndsWith("." + name + "\\Confuser10.0", entry.InstallRoot);
         Assert.EndsWith("." + name + "\\Confuser10.0", entry.ResolveRoot("7", PathKind.Default));
+        Assert.Equal("Talrono.Eazfuscator.NET." + name + "\\Confuser10.0", entry.ResolveRoot(null, PathKind.Default));
         // No locator resolves a directory, so a file lookup passes the base's null through.
         Assert.Null(entry.ResolveRoot("7", PathKind.File));
     }

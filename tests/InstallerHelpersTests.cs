@@ -46,6 +46,9 @@ public class InstallerHelpersTests
         Assert.Equal("out" + Environment.NewLine, ProcessCapture.RunProcess("/bin/sh", "-c \"echo out\""));
         var ex = Assert.Throws<Exception>(() => ProcessCapture.RunProcess("/bin/sh", "-c \"echo 'Fatal error: bad input.' >&2; exit 3\""));
         Assert.Equal("sh: bad input.", ex.Message);
+        // Both streams at once: no line is lost.
+        var both = ProcessCapture.RunProcess("/bin/sh", "-c \"seq 50000 & seq 50000 >&2; wait\"");
+        Assert.Equal(100000, both.Split(new[] { Environment.NewLine }, StringSplitOptions.RemoveEmptyEntries).Length);
     }
 
     [Fact]
@@ -85,6 +88,12 @@ public class InstallerHelpersTests
         var ex = Assert.Throws<ToolException>(() => command.Execute(dir, default));
         Assert.Equal($"Fatal error: no installation in '{dir}'.", ex.Message);
         Assert.Throws<ArgumentOutOfRangeException>(() => command.Execute(dir, true, 4, default));
+
+        // Both streams at once: no line is lost from the details.
+        var script = Path.Combine(NewFolder("chatty"), "chatty.sh");
+        File.WriteAllText(script, "#!/bin/sh\nseq 50000 & seq 50000 >&2; wait; exit 1\n");
+        ex = Assert.Throws<ToolException>(() => CommandWithTool(script, out _).Execute(false, default));
+        Assert.Equal(100000, ex.Message.Split(new[] { StringTable.GetString(-1652477896) }, StringSplitOptions.RemoveEmptyEntries).Length);
     }
 
     [Fact]

@@ -309,7 +309,7 @@ public abstract class UpdateEngineBase
 
         Trace.TraceInformation(StringTable.GetString((-955693840)), entryAssemblyLocation);
 
-        Process p = new Process();
+        using Process p = new Process();
         ProcessStartInfo psi = p.StartInfo;
 
         psi.CreateNoWindow = true;

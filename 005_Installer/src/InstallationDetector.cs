@@ -132,33 +132,42 @@ sealed partial class InstallationDetector
     public bool IsProcessRunning(bool currentSession)
     {
         // A null session id means processes in any session match.
-        int? sessionId = currentSession ? (int?)System.Diagnostics.Process.GetCurrentProcess().SessionId : null;
+        using var currentProcess = System.Diagnostics.Process.GetCurrentProcess();
+        int? sessionId = currentSession ? (int?)currentProcess.SessionId : null;
 
         var processes = System.Diagnostics.Process.GetProcessesByName(GetProcessName());
 
-        foreach (var i in processes)
+        try
         {
-            if (sessionId == null || i.SessionId == sessionId.Value)
+            foreach (var i in processes)
             {
-                // MainModule can throw, for instance across bitness or privilege boundaries. The
-                // empty catch then counts the process as a match.
-                try
+                if (sessionId == null || i.SessionId == sessionId.Value)
                 {
-                    var fileVersionInfo = i.MainModule.FileVersionInfo;
-                    // A process with the right name but another product major.minor is skipped.
-                    if (
-                        fileVersionInfo.ProductMajorPart != GetLocator().Priority ||
-                        fileVersionInfo.ProductMinorPart != GetLocator().Index
-                        )
+                    // MainModule can throw, for instance across bitness or privilege boundaries. The
+                    // empty catch then counts the process as a match.
+                    try
                     {
-                        continue;
+                        var fileVersionInfo = i.MainModule.FileVersionInfo;
+                        // A process with the right name but another product major.minor is skipped.
+                        if (
+                            fileVersionInfo.ProductMajorPart != GetLocator().Priority ||
+                            fileVersionInfo.ProductMinorPart != GetLocator().Index
+                            )
+                        {
+                            continue;
+                        }
                     }
+                    catch (Exception)
+                    {
+                    }
+                    return true;
                 }
-                catch (Exception)
-                {
-                }
-                return true;
             }
+        }
+        finally
+        {
+            foreach (var i in processes)
+                i.Dispose();
         }
 
         return false;

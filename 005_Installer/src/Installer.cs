@@ -46,9 +46,7 @@ internal class InstallationLocator : Locator
         if (kind == PathKind.Default)
         {
             var sb = new StringBuilder();
-            if (number == null)
-                sb.Append("Talrono.Eazfuscator.NET.");
-            else
+            if (number != null)
                 sb.Append("Talrono.").Append(number).Append('\\');
             sb.Append("Talrono.");
             sb.Append("Eazfuscator.NET.");

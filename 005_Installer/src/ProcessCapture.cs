@@ -32,7 +32,9 @@ static class ProcessCapture
             if (evt.Data is null)
                 return;
 
-            builder.AppendLine(evt.Data);
+            // Both streams call this on their own threads.
+            lock (builder)
+                builder.AppendLine(evt.Data);
         }
 
         using var _ = proc;

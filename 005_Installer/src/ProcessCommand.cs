@@ -233,7 +233,7 @@ sealed class ProcessCommand : CommandBase
                 p.BeginOutputReadLine();
                 p.BeginErrorReadLine();
 
-                void OnProcessDataReceived(object sender, DataReceivedEventArgs e) => collected.AppendLine(e.Data);
+                void OnProcessDataReceived(object sender, DataReceivedEventArgs e) { lock (collected) collected.AppendLine(e.Data); }
 
                 // Cancelling kills the child so the unbounded wait below returns. The registration
                 // is disposed before the process, so a late cancellation cannot reach a disposed

@@ -617,8 +617,11 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                 string cacheDirectoryPath = Path.Combine(commonDataDirectoryPath, "Cache", productCode.ToString(PackageCacheDirectoryGuidFormat));
                 var directorySecurity = new DirectorySecurity();
                 AddPackageCacheAccessRules(directorySecurity);
-                // The ACL is applied at creation, which grants read to everyone and full control
-                // to SYSTEM and Administrators.
+                // The ACL grants read to everyone and full control to SYSTEM and Administrators.
+                // It is applied at creation, and set on a cache folder that already exists.
+                foreach (string path in new[] { Path.GetDirectoryName(cacheDirectoryPath), cacheDirectoryPath })
+                    if (Directory.Exists(path))
+                        Directory.SetAccessControl(path, directorySecurity);
                 Directory.CreateDirectory(cacheDirectoryPath, directorySecurity);
 
                 string cachedPackagePath = Path.Combine(cacheDirectoryPath, Path.GetFileName(packagePath));
@@ -674,22 +677,29 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
         static void CreateSharedDirectory(string path)
         {
+            var directorySecurity = new DirectorySecurity();
+            directorySecurity.AddAccessRule(
+                new FileSystemAccessRule(
+                    new SecurityIdentifier(WellKnownSidType.WorldSid, null),
+                    FileSystemRights.ReadAndExecute | FileSystemRights.Write,
+                    AccessControlType.Allow));
             if (!Directory.Exists(path))
-            {
-                var directorySecurity = new DirectorySecurity();
-                directorySecurity.AddAccessRule(
-                    new FileSystemAccessRule(
-                        new SecurityIdentifier(WellKnownSidType.WorldSid, null),
-                        FileSystemRights.ReadAndExecute | FileSystemRights.Write,
-                        AccessControlType.Allow));
-                // The ACL is applied only when the directory is first created; an existing
-                // directory keeps its current permissions.
                 Directory.CreateDirectory(path, directorySecurity);
+            else
+            {
+                // An existing directory, which another user may have created first, gets the same
+                // ACL and the administrators as its owner.
+                directorySecurity.SetOwner(new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null));
+                Directory.SetAccessControl(path, directorySecurity);
             }
         }
 
         static void AddPackageCacheAccessRules(FileSystemSecurity security)
         {
+            // Administrators own the cache and no inherited rule applies, so a user who created a
+            // cache folder first keeps no rights to it.
+            security.SetOwner(new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null));
+            security.SetAccessRuleProtection(true, false);
             security.AddAccessRule(
                 new FileSystemAccessRule(
                     new SecurityIdentifier(WellKnownSidType.WorldSid, null),
