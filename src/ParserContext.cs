@@ -14,11 +14,11 @@ internal sealed class ParserContext
 		this.schemaContext = schemaContext;
 		this.baseUri = baseUri;
 	}
-	public XamlSchemaContext pw()
+	public XamlSchemaContext GetSchemaContext()
 	{
 		return schemaContext;
 	}
-	public Uri dhh()
+	public Uri GetBaseUri()
 	{
 		return baseUri;
 	}

@@ -6,21 +6,21 @@ internal sealed partial class ReaderBuilder
 	private XamlSchemaContext schemaContext;
 	private ScopeStack<ScopeItem> scopes;
 	private WriterMode mode;
-	private System.Uri baseUri;
+	private Uri baseUri;
 	
-	public ReaderBuilder(WriterMode ba, ParserContext bb, ScopeStack<ScopeItem> bc)
+	public ReaderBuilder(WriterMode mode, ParserContext context, ScopeStack<ScopeItem> scopes)
 	{
-		mode = ba;
-		schemaContext = bb.pw();
-		scopes = bc;
+		this.mode = mode;
+		schemaContext = context.GetSchemaContext();
+		this.scopes = scopes;
 		// Only in mode none is the top scope's value cleared to null before setup continues.
-		if ((ba == WriterMode.none))
+		if (mode == WriterMode.none)
 		{
-			bc.ts().awv(null);
+			scopes.GetTop().SetValue(null);
 		}
-		oj(bb.dhh());
+		SetBaseUri(context.GetBaseUri());
 	}
-	private void oj(System.Uri uri)
+	private void SetBaseUri(Uri uri)
 	{
 		baseUri = uri;
 	}

@@ -5,7 +5,7 @@ internal sealed class ScopeItem
 {
 	public object Value { get; private set; }
 	
-	public void awv(object value)
+	public void SetValue(object value)
 	{
 		Value = value;
 	}

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 internal sealed class ScopeStack<T> : Stack<T>
 {
-	public T ts()
+	public T GetTop()
 	{
 		return Peek();
 	}

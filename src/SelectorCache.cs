@@ -24,7 +24,7 @@ internal sealed class SelectorCache<T> where T : Identifiable
 		/// <summary>
 		/// One shared instance per T, which the cached selector delegates can be bound to.
 		/// </summary>
-		public static readonly SelectorCache<T>.Selectors Instance = new SelectorCache<T>.Selectors();
+		public static readonly Selectors Instance = new Selectors();
 
 		public static Func<T, int> RankSelector;
 

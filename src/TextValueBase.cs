@@ -11,15 +11,15 @@ internal abstract partial class TextValueBase
 	}
 	public TextValueBase(string text)
 	{
-		this.ob(text);
+		this.SetValue(text);
 	}
 	public TextValueBase(string prefix, string text)
 	{
-		this.ob(text);
+		this.SetValue(text);
 		// A null prefix becomes empty, so prefix is never null after this constructor.
 		this.prefix = prefix ?? string.Empty;
 	}
-	protected void ob(string text)
+	protected void SetValue(string text)
 	{
 		this.value = text;
 	}

@@ -5,7 +5,7 @@ internal static class TypeCatalog
 	/// <summary>
 	/// Type names don't depend on the user's culture, so each conversion uses the invariant one.
 	/// </summary>
-	public static CultureInfo ayr()
+	public static CultureInfo GetCulture()
 	{
 		return CultureInfo.InvariantCulture;
 	}

@@ -18,16 +18,15 @@ internal sealed class TypeListConverter: TypeConverter
 		string text = (string)value;
 		// A context is required to resolve each name; without one the base converter handles the
 		// value, which usually throws.
-		if ((context != null) == true)
+		if (context != null)
 		{
-			string[] names = TypeNameSplitter.bdo(text);
+			string[] names = TypeNameSplitter.Split(text);
 			Type[] types = new Type[names.Length];
-			var count = names.Length;
-			for (var i = 0; i < count; i++)
+			for (var i = 0; i < names.Length; i++)
 			{
 				// Names convert in order, so types[i] matches names[i]; a name that fails to
 				// resolve stops the whole conversion.
-				types[i] = (Type)typeConverter.ConvertFrom(context, TypeCatalog.ayr(), names[i]);
+				types[i] = (Type)typeConverter.ConvertFrom(context, TypeCatalog.GetCulture(), names[i]);
 			}
 			
 			return types;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// </summary>
 internal static class TypeNameSplitter
 {
-	public static string[] bdo(string text)
+	public static string[] Split(string text)
 	{
 		var names = new List<string>();
 		int depth = 0, start = 0;

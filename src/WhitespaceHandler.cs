@@ -5,7 +5,7 @@ internal sealed class WhitespaceHandler
 {
 	private bool preserve;
 	
-	public void kt(bool preserve)
+	public void SetPreserve(bool preserve)
 	{
 		this.preserve = preserve;
 	}

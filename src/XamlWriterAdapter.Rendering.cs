@@ -9,7 +9,7 @@ internal sealed partial class XamlWriterAdapter
 	/// </summary>
 	internal string Text => state == EndState.Instance ? buffer?.ToString() : null;
 	
-	private void ot(XamlXmlWriter writer)
+	private void Initialize(XamlXmlWriter writer)
 	{
 		this.writer = writer;
 		settings = writer.Settings;

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 internal sealed partial class XamlWriterAdapter : XamlWriter
 {
 	private StringBuilder buffer;
-	private Stack<XamlWriterAdapter.Frame> frames;
-	private XamlWriterAdapter.WriterState state;
+	private Stack<Frame> frames;
+	private WriterState state;
 	private XamlXmlWriter writer;
 	private XamlXmlWriterSettings settings;
 	private WriterOptions options;
@@ -15,12 +15,12 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 	
 	public XamlWriterAdapter(XamlXmlWriter writer)
 	{
-		ot(writer);
+		Initialize(writer);
 	}
 	public XamlWriterAdapter(XamlXmlWriter writer, WriterOptions options)
 	{
 		this.options = options;
-		ot(writer);
+		Initialize(writer);
 	}
 	/// <summary>
 	/// Nothing extra is released here; cleanup is left to the base writer.
@@ -76,7 +76,7 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 		state.Write(this, text);
 	}
 	
-	private sealed partial class ReadyState : XamlWriterAdapter.ActionState
+	private sealed partial class ReadyState : ActionState
 	{
 		private ReadyState()
 		{
@@ -85,35 +85,35 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 		/// Each state is a stateless singleton, so transitions swap shared instances instead of
 		/// allocating.
 		/// </summary>
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.ReadyState();
+		private static WriterState instance = new ReadyState();
 	}
-	private sealed partial class ValueState : XamlWriterAdapter.WriterState
+	private sealed partial class ValueState : WriterState
 	{
 		private ValueState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.ValueState();
+		private static WriterState instance = new ValueState();
 	}
-	private sealed partial class ElementState : XamlWriterAdapter.StateBase
+	private sealed partial class ElementState : StateBase
 	{
 		private ElementState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.ElementState();
+		private static WriterState instance = new ElementState();
 	}
-	private abstract partial class StateBase : XamlWriterAdapter.WriterState
+	private abstract partial class StateBase : WriterState
 	{
 		public abstract string Execute();
 		protected StateBase()
 		{
 		}
 	}
-	private sealed partial class AttributeState : XamlWriterAdapter.WriterState
+	private sealed partial class AttributeState : WriterState
 	{
 		private AttributeState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.AttributeState();
+		private static WriterState instance = new AttributeState();
 	}
 	private sealed partial class Frame
 	{
@@ -125,12 +125,12 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 		{
 		}
 	}
-	private sealed partial class NamespaceState : XamlWriterAdapter.ActionState
+	private sealed partial class NamespaceState : ActionState
 	{
 		private NamespaceState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.NamespaceState();
+		private static WriterState instance = new NamespaceState();
 	}
 	private abstract partial class WriterState
 	{
@@ -143,25 +143,25 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 		/// </summary>
 		private static char[] escapeChars = new char[] { '\'', '"', ',', '=', '{', '}', '\\', ' ' };
 	}
-	private sealed partial class StartState : XamlWriterAdapter.StateBase
+	private sealed partial class StartState : StateBase
 	{
 		private StartState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.StartState();
+		private static WriterState instance = new StartState();
 	}
-	private abstract partial class ActionState : XamlWriterAdapter.WriterState
+	private abstract partial class ActionState : WriterState
 	{
 		public abstract string GetContent();
 		protected ActionState()
 		{
 		}
 	}
-	private sealed partial class EndState : XamlWriterAdapter.WriterState
+	private sealed partial class EndState : WriterState
 	{
 		private EndState()
 		{
 		}
-		private static XamlWriterAdapter.WriterState instance = new XamlWriterAdapter.EndState();
+		private static WriterState instance = new EndState();
 	}
 }

@@ -29,9 +29,9 @@ internal sealed class XmlReaderAdapter
 		this.settings = settings;
 		// With XmlSpacePreserve set, whitespace is preserved from the start rather than only
 		// inside xml:space scopes.
-		if ((settings.XmlSpacePreserve) == true)
+		if (settings.XmlSpacePreserve)
 		{
-			this.whitespace.kt(true);
+			this.whitespace.SetPreserve(true);
 		}
 	}
 }

@@ -86,8 +86,8 @@ public class XamlPiecesTests
 	{
 		var scopes = new ScopeStack<ScopeItem>();
 		scopes.Push(new ScopeItem());
-		scopes.ts().awv("kept");
+		scopes.GetTop().SetValue("kept");
 		new ReaderBuilder(WriterMode.none, new ParserContext(Schema, null), scopes);
-		Assert.Null(scopes.ts().Value);
+		Assert.Null(scopes.GetTop().Value);
 	}
 }
