@@ -44,7 +44,7 @@ public abstract class UpdateEngineBase
         if (null == db)
         {
             db = new Settings();
-            db.Context[StringTable.GetString((-955693388))] = GetType().Assembly;
+            db.Context[StringTable.GetString(-955693388)] = GetType().Assembly;
 
             bool settingsChanged = false;
 
@@ -66,7 +66,7 @@ public abstract class UpdateEngineBase
             // A missing, unset or future check time is reset to now, so a clock moved backwards
             // cannot postpone checks indefinitely and a first run waits a full timeout before
             // checking.
-            if ((null == db[StringTable.GetString((-955694818))])
+            if ((null == db[StringTable.GetString(-955694818)])
                 || (DateTime.MinValue == db.LastUpdateCheckTime)
                 || (db.LastUpdateCheckTime > utcNow))
             {
@@ -76,7 +76,7 @@ public abstract class UpdateEngineBase
 
             // A zero timeout would mean checking on every start, so it is treated as unset and
             // replaced by the default.
-            if ((null == db[StringTable.GetString((-955694750))])
+            if ((null == db[StringTable.GetString(-955694750)])
                 || (TimeSpan.Zero == db.RemindTimeout))
             {
                 db.RemindTimeout = GetDefaultRemindTimeout();
@@ -132,16 +132,16 @@ public abstract class UpdateEngineBase
     /// </summary>
     public void HostingEntry() 
     {
-        string[] CmdLineArgs = Environment.GetCommandLineArgs();
-        if (CmdLineArgs.Length != 2)
+        string[] commandLineArgs = Environment.GetCommandLineArgs();
+        if (commandLineArgs.Length != 2)
             return;
         else
         {
-            if (!CmdLineArgs[1].Equals(StringTable.GetString((-955693870)), StringComparison.Ordinal))
+            if (!commandLineArgs[1].Equals(StringTable.GetString(-955693870), StringComparison.Ordinal))
                 return;
         }
 
-        Trace.TraceInformation(StringTable.GetString((-955693327)));
+        Trace.TraceInformation(StringTable.GetString(-955693327));
 
         try
         {
@@ -160,15 +160,15 @@ public abstract class UpdateEngineBase
     {
         bool hasUpdates;
 
-        Trace.TraceInformation(StringTable.GetString((-955693376)));
+        Trace.TraceInformation(StringTable.GetString(-955693376));
         Trace.Indent();
         try
         {
             hasUpdates = HasUpdates();
             if (hasUpdates)
-                Trace.TraceInformation(StringTable.GetString((-955693530)));
+                Trace.TraceInformation(StringTable.GetString(-955693530));
             else
-                Trace.TraceInformation(StringTable.GetString((-955693537)));
+                Trace.TraceInformation(StringTable.GetString(-955693537));
 
             // Stored before the event so handlers already see the new value.
             UpdateAvailable = hasUpdates;
@@ -183,7 +183,7 @@ public abstract class UpdateEngineBase
             if (e.Handled)
                 return;
 
-            Trace.TraceInformation(StringTable.GetString((-955693453)));
+            Trace.TraceInformation(StringTable.GetString(-955693453));
 
             ShowUserMessage();
         }
@@ -209,17 +209,17 @@ public abstract class UpdateEngineBase
         switch (ShowNewVersionAvailableUI())
         {
             case NewVersionAvailableAnswer.None:
-                Trace.TraceInformation(StringTable.GetString((-955693484)));
+                Trace.TraceInformation(StringTable.GetString(-955693484));
                 break;
 
             case NewVersionAvailableAnswer.Yes:
                 // Perform the update
-                Trace.TraceInformation(StringTable.GetString((-955693151)));
+                Trace.TraceInformation(StringTable.GetString(-955693151));
                 RetreiveUpdates();
                 break;
 
             case NewVersionAvailableAnswer.RemindInOneWeek:
-                Trace.TraceInformation(StringTable.GetString((-955693063)));
+                Trace.TraceInformation(StringTable.GetString(-955693063));
                 LoadSettingsIfNecessary();
                 // A positive timeout is the reminder interval measured from the last check time.
                 db.RemindTimeout = TimeSpan.FromDays(7);
@@ -227,21 +227,21 @@ public abstract class UpdateEngineBase
                 break;
 
             case NewVersionAvailableAnswer.RemindInTwoWeeks:
-                Trace.TraceInformation(StringTable.GetString((-955693109)));
+                Trace.TraceInformation(StringTable.GetString(-955693109));
                 LoadSettingsIfNecessary();
                 db.RemindTimeout = TimeSpan.FromDays(14);
                 db.Save();
                 break;
 
             case NewVersionAvailableAnswer.RemindInOneMonth:
-                Trace.TraceInformation(StringTable.GetString((-955693307)));
+                Trace.TraceInformation(StringTable.GetString(-955693307));
                 LoadSettingsIfNecessary();
                 db.RemindTimeout = TimeSpan.FromDays(30);
                 db.Save();
                 break;
 
             case NewVersionAvailableAnswer.NeverRemind:
-                Trace.TraceInformation(StringTable.GetString((-955693232)));
+                Trace.TraceInformation(StringTable.GetString(-955693232));
                 // Disabling stores a negative timeout and clears UpdateAvailable.
                 AutomaticUpdatesEnabled = false;
                 break;
@@ -287,7 +287,7 @@ public abstract class UpdateEngineBase
 
     void RunComplementaryUpdateCheck()
     {
-        Trace.TraceInformation(StringTable.GetString((-955693918)));
+        Trace.TraceInformation(StringTable.GetString(-955693918));
 
         if (InProcUpdateCheck)
         {
@@ -307,7 +307,7 @@ public abstract class UpdateEngineBase
         // HostingEntry in that process does the actual check.
         string entryAssemblyLocation = Assembly.GetEntryAssembly().Location;
 
-        Trace.TraceInformation(StringTable.GetString((-955693840)), entryAssemblyLocation);
+        Trace.TraceInformation(StringTable.GetString(-955693840), entryAssemblyLocation);
 
         using Process p = new Process();
         ProcessStartInfo psi = p.StartInfo;
@@ -315,7 +315,7 @@ public abstract class UpdateEngineBase
         psi.CreateNoWindow = true;
         psi.UseShellExecute = false;
         psi.FileName = entryAssemblyLocation;
-        psi.Arguments = StringTable.GetString((-955693870));
+        psi.Arguments = StringTable.GetString(-955693870);
 
         p.Start();
     }
@@ -326,7 +326,7 @@ public abstract class UpdateEngineBase
         {
             Trace.Indent();
 
-            Trace.TraceInformation(StringTable.GetString((-955694036)));
+            Trace.TraceInformation(StringTable.GetString(-955694036));
 
             LoadSettingsIfNecessary();
 
@@ -334,16 +334,16 @@ public abstract class UpdateEngineBase
 
             TimeSpan remindTimeout = db.RemindTimeout;
 
-            Trace.TraceInformation(StringTable.GetString((-955693961)), remindTimeout);
+            Trace.TraceInformation(StringTable.GetString(-955693961), remindTimeout);
 
             // A negative timeout means automatic updates are off, so no check is made.
             if (remindTimeout > TimeSpan.Zero)
             {
-                Trace.TraceInformation(StringTable.GetString((-955693974)), db.LastUpdateCheckTime);
+                Trace.TraceInformation(StringTable.GetString(-955693974), db.LastUpdateCheckTime);
 
                 if (ForcedUpdateCheck)
                 {
-                    Trace.TraceInformation(StringTable.GetString((-955693645)));
+                    Trace.TraceInformation(StringTable.GetString(-955693645));
                     // A forced check ignores the interval, since any elapsed time is at least
                     // zero.
                     remindTimeout = TimeSpan.Zero;
@@ -358,7 +358,7 @@ public abstract class UpdateEngineBase
                 if (t >= remindTimeout)
                 {
                     // check for updates
-                    Trace.TraceInformation(StringTable.GetString((-955693674)));
+                    Trace.TraceInformation(StringTable.GetString(-955693674));
 
                     // write the new time to the config file
                     try
@@ -375,10 +375,10 @@ public abstract class UpdateEngineBase
                     RunComplementaryUpdateCheck();
                 }
                 else
-                    Trace.TraceInformation(StringTable.GetString((-955693575)));
+                    Trace.TraceInformation(StringTable.GetString(-955693575));
             }
             else
-                Trace.TraceInformation(StringTable.GetString((-955693623)));
+                Trace.TraceInformation(StringTable.GetString(-955693623));
         }
         catch (Exception exc)
         {
