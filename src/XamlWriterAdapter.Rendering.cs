@@ -73,7 +73,7 @@ internal sealed partial class XamlWriterAdapter
 		public static WriterState Instance => instance;
 		public override void Write(XamlWriterAdapter w, XamlType type) => Open(w, type, "");
 	}
-	/// <summary>In an object, between members; GetContent gives the text before the next member.</summary>
+	/// <summary>In an object, between members; GetMemberSeparator gives the text before the next member.</summary>
 	private abstract partial class ActionState
 	{
 		public override void Write(XamlWriterAdapter w, XamlMember member)
@@ -85,7 +85,7 @@ internal sealed partial class XamlWriterAdapter
 				return;
 			}
 			frame.Member = member;
-			w.buffer.Append(GetContent());
+			w.buffer.Append(GetMemberSeparator());
 			if (member != XamlLanguage.PositionalParameters)
 				w.buffer.Append(member.Name).Append('=');
 			w.state = StartState.Instance;
@@ -101,21 +101,21 @@ internal sealed partial class XamlWriterAdapter
 	private sealed partial class ReadyState
 	{
 		public static WriterState Instance => instance;
-		public override string GetContent() => " ";
+		public override string GetMemberSeparator() => " ";
 	}
 	/// <summary>After a member.</summary>
 	private sealed partial class NamespaceState
 	{
 		public static WriterState Instance => instance;
-		public override string GetContent() => ", ";
+		public override string GetMemberSeparator() => ", ";
 	}
-	/// <summary>In a member, where a value or a nested object may come; Execute gives the text before it.</summary>
+	/// <summary>In a member, where a value or a nested object may come; GetValueSeparator gives the text before it.</summary>
 	private abstract partial class StateBase
 	{
-		public override void Write(XamlWriterAdapter w, XamlType type) => Open(w, type, Execute());
+		public override void Write(XamlWriterAdapter w, XamlType type) => Open(w, type, GetValueSeparator());
 		public override void Write(XamlWriterAdapter w, string value)
 		{
-			w.buffer.Append(Execute()).Append(Escape(value));
+			w.buffer.Append(GetValueSeparator()).Append(Escape(value));
 			AfterValue(w);
 		}
 	}
@@ -123,13 +123,13 @@ internal sealed partial class XamlWriterAdapter
 	private sealed partial class StartState
 	{
 		public static WriterState Instance => instance;
-		public override string Execute() => "";
+		public override string GetValueSeparator() => "";
 	}
 	/// <summary>In the positional parameters, after a value.</summary>
 	private sealed partial class ElementState
 	{
 		public static WriterState Instance => instance;
-		public override string Execute() => ", ";
+		public override string GetValueSeparator() => ", ";
 		public override void WriteEndMember(XamlWriterAdapter w) => w.state = NamespaceState.Instance;
 	}
 	/// <summary>In a named member, after its value.</summary>

@@ -103,7 +103,7 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 	}
 	private abstract partial class StateBase : WriterState
 	{
-		public abstract string Execute();
+		public abstract string GetValueSeparator();
 		protected StateBase()
 		{
 		}
@@ -152,7 +152,7 @@ internal sealed partial class XamlWriterAdapter : XamlWriter
 	}
 	private abstract partial class ActionState : WriterState
 	{
-		public abstract string GetContent();
+		public abstract string GetMemberSeparator();
 		protected ActionState()
 		{
 		}
