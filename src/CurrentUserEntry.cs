@@ -2,7 +2,7 @@ using Microsoft.Win32;
 using System;
 
 /// <summary>
-/// Per-user entry with priority 10. On the standalone platform it substitutes a fixed product name.
+/// Per-user entry with major version 10. On the standalone platform it substitutes a fixed product name.
 /// </summary>
 class CurrentUserEntry : RegistryEntryBase
 {
@@ -11,20 +11,20 @@ class CurrentUserEntry : RegistryEntryBase
     {
     }
 
-    public override int Priority => 10;
+    public override int MajorVersion => 10;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 
     /// <summary>
     /// Keep this in step with OriginalExecutableName below. Both must return the same fixed name on the
     /// standalone platform.
     /// </summary>
-    protected override string GetVersionNumber()
+    protected override string GetEditionName()
     {
         if (GetPlatform() == PlatformKind.Standalone)
             return StringTable.GetString(-1652478427);
 
-        return base.GetVersionNumber();
+        return base.GetEditionName();
     }
 
     public override string OriginalExecutableName
@@ -65,15 +65,15 @@ class CurrentUserEntry : RegistryEntryBase
 
         if (GetPlatform() == PlatformKind.InstallSystem)
         {
-            // Priority is 10 in this class, so this branch is skipped only by a subclass that
-            // overrides Priority.
-            if (Priority == 10)
+            // MajorVersion is 10 in this class, so this branch is skipped only by a subclass that
+            // overrides MajorVersion.
+            if (MajorVersion == 10)
             {
                 // Best effort. A missing key is skipped, and any failure, including DeleteValue on
                 // an absent value, is swallowed so uninstall continues.
                 try
                 {
-                    using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(StringTable.GetString(-1652478458), true))
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(StringTable.GetString(-1652478458), true))
                         if (key != null)
                             key.DeleteValue(StringTable.GetString(-1652478386));
                 }

@@ -6,9 +6,9 @@ class DefaultExtendedLocator : ExtendedLocator
     }
 
     /// <summary>
-    /// Fixed values: every instance reports Priority 12 and Index 0.
+    /// Fixed values: every instance reports MajorVersion 12 and MinorVersion 0.
     /// </summary>
-    public override int Priority => 12;
+    public override int MajorVersion => 12;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 }

@@ -8,21 +8,9 @@ readonly struct DirectoryPath
         m_Path = Talrono.FX.IO.PathPolyfills.TrimEndingDirectorySeparator(path);
     }
 
-    public string GetTrimmedPath()
-    {
-        var @this = this;
-        var result = @this.m_Path;
-        return result;
-    }
+    public string GetTrimmedPath() => m_Path;
 
-    public string CombineWith(string path)
-    {
-        var @this = this;
-        var text = @this.GetTrimmedPath();
-        var path2 = path;
-        var result = PathHelper.ResolveDirectory(text, path2);
-        return result;
-    }
+    public string CombineWith(string path) => PathHelper.ResolveDirectory(GetTrimmedPath(), path);
 
     private readonly string m_Path;
 }

@@ -8,7 +8,7 @@ class EntryBase : DefaultExtendedLocator
     {
     }
 
-    public override int Priority => 14;
+    public override int MajorVersion => 14;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 }

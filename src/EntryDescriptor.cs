@@ -1,5 +1,5 @@
 /// <summary>
-/// Carries a fixed priority of 15 and index 0, with no behavior of its own.
+/// Carries a fixed major version of 15 and minor version 0, with no behavior of its own.
 /// </summary>
 sealed class EntryDescriptor : EntryBase
 {
@@ -8,7 +8,7 @@ sealed class EntryDescriptor : EntryBase
     {
     }
 
-    public override int Priority => 15;
+    public override int MajorVersion => 15;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 }

@@ -45,12 +45,7 @@ sealed partial class InstallationDetector
 
     public InstallationKind GetKind() => m_Kind;
 
-    public PlatformKind GetPlatform()
-    {
-        var @this = this;
-        var result = @this.m_Platform;
-        return result;
-    }
+    public PlatformKind GetPlatform() => m_Platform;
 
     private void SetPlatform(PlatformKind value)
     {
@@ -60,23 +55,12 @@ sealed partial class InstallationDetector
     public bool IsPlatformKnown()
     {
         // Relies on enum order: editions declared at or after Community count as known.
-        var result = GetPlatform() >= PlatformKind.Community;
-        return result;
+        return GetPlatform() >= PlatformKind.Community;
     }
 
-    internal Locator GetLocator()
-    {
-        var @this = this;
-        var result = @this.m_Locator;
-        return result;
-    }
+    internal Locator GetLocator() => m_Locator;
 
-    public string GetRoot()
-    {
-        var @this = this;
-        var result = @this.m_Root;
-        return result;
-    }
+    public string GetRoot() => m_Root;
 
     public void SetRoot(string value)
     {
@@ -86,7 +70,7 @@ sealed partial class InstallationDetector
     /// <summary>
     /// Created on first call and reused afterwards.
     /// </summary>
-    public RegistryProbe GetHelper()
+    public RegistryProbe GetRegistryProbe()
     {
         if (m_RegistryProbe == null)
         {
@@ -95,7 +79,7 @@ sealed partial class InstallationDetector
         return m_RegistryProbe;
     }
 
-    public ProcessProbe GetAuxiliary()
+    public ProcessProbe GetProcessProbe()
     {
         if (m_ProcessProbe == null)
         {
@@ -150,8 +134,8 @@ sealed partial class InstallationDetector
                         var fileVersionInfo = i.MainModule.FileVersionInfo;
                         // A process with the right name but another product major.minor is skipped.
                         if (
-                            fileVersionInfo.ProductMajorPart != GetLocator().Priority ||
-                            fileVersionInfo.ProductMinorPart != GetLocator().Index
+                            fileVersionInfo.ProductMajorPart != GetLocator().MajorVersion ||
+                            fileVersionInfo.ProductMinorPart != GetLocator().MinorVersion
                             )
                         {
                             continue;
@@ -173,12 +157,7 @@ sealed partial class InstallationDetector
         return false;
     }
 
-    public string GetProcessName()
-    {
-        var @this = this;
-        var result = @this.m_Locator.OriginalExecutableName;
-        return result;
-    }
+    public string GetProcessName() => m_Locator.OriginalExecutableName;
 
     private readonly InstallationKind m_Kind;
     private PlatformKind m_Platform;

@@ -3,7 +3,7 @@ using System.Text;
 
 /// <summary>
 /// Builds the registry subkey path for one edition from process bitness, the edition name, and the
-/// virtual Priority and Index.
+/// virtual MajorVersion and MinorVersion.
 /// </summary>
 internal class InstallationLocator : Locator
 {
@@ -25,14 +25,14 @@ internal class InstallationLocator : Locator
             if (IntPtr.Size >= 8)
                 sb.Append("64");
             sb.Append("Eazfuscator.NET.");
-            var versionNumber = GetVersionNumber();
+            var editionName = GetEditionName();
             // An edition with no name cannot form a key, so this throws rather than returning a
             // partial path.
-            if (string.IsNullOrEmpty(versionNumber))
+            if (string.IsNullOrEmpty(editionName))
                 throw new NotSupportedException(StringTable.GetString(-1652478233));
-            sb.Append(versionNumber);
+            sb.Append(editionName);
             sb.Append('\\');
-            sb.AppendFormat("Confuser{0}.{1}", Priority, Index);
+            sb.AppendFormat("Confuser{0}.{1}", MajorVersion, MinorVersion);
             return sb.ToString();
         }
     }
@@ -50,12 +50,12 @@ internal class InstallationLocator : Locator
                 sb.Append("Talrono.").Append(number).Append('\\');
             sb.Append("Talrono.");
             sb.Append("Eazfuscator.NET.");
-            var versionNumber = GetVersionNumber();
-            if (string.IsNullOrEmpty(versionNumber))
+            var editionName = GetEditionName();
+            if (string.IsNullOrEmpty(editionName))
                 throw new NotSupportedException(StringTable.GetString(-1652478233));
-            sb.Append(versionNumber);
+            sb.Append(editionName);
             sb.Append('\\');
-            sb.AppendFormat("Confuser{0}.{1}", Priority, Index);
+            sb.AppendFormat("Confuser{0}.{1}", MajorVersion, MinorVersion);
             return sb.ToString();
         }
         else
@@ -65,7 +65,7 @@ internal class InstallationLocator : Locator
     /// <summary>
     /// Editions not listed return null, which makes InstallRoot and ResolveRoot throw.
     /// </summary>
-    protected virtual string GetVersionNumber()
+    protected virtual string GetEditionName()
     {
         switch (m_Platform)
         {
@@ -83,12 +83,12 @@ internal class InstallationLocator : Locator
     }
 
     /// <summary>
-    /// Priority and Index also form the "ConfuserP.I" suffix and must equal a running process's
-    /// product major and minor version to count as a match.
+    /// The version forms the "ConfuserMajor.Minor" suffix and must equal a running process's product
+    /// major and minor version to count as a match.
     /// </summary>
-    public virtual int Priority => 8;
+    public virtual int MajorVersion => 8;
 
-    public virtual int Index => 0;
+    public virtual int MinorVersion => 0;
 
     public virtual string OriginalExecutableName
     {
@@ -128,11 +128,11 @@ internal class ExtendedLocator : CurrentUserEntry
     /// <summary>
     /// Path suffix becomes "Confuser11.0", and a matching process must report product version 11.0.
     /// </summary>
-    public override int Priority => 11;
+    public override int MajorVersion => 11;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 
-    protected override string GetVersionNumber()
+    protected override string GetEditionName()
     {
         switch (GetPlatform())
         {
@@ -141,7 +141,7 @@ internal class ExtendedLocator : CurrentUserEntry
             case PlatformKind.Ultimate:
                 return StringTable.GetString(-1652478290);
             default:
-                return base.GetVersionNumber();
+                return base.GetEditionName();
         }
     }
 

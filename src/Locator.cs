@@ -5,9 +5,9 @@ internal interface Locator
 {
     string InstallRoot { get; }
 
-    int Priority { get; }
+    int MajorVersion { get; }
 
-    int Index { get; }
+    int MinorVersion { get; }
 
     string OriginalExecutableName { get; }
 }

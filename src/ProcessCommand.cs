@@ -14,19 +14,19 @@ using Talrono.FX.Diagnostics;
 /// </summary>
 sealed class ProcessCommand : CommandBase
 {
-    public ProcessCommand(ILocator context)
+    public ProcessCommand(ILocator locator)
     {
-        this.context = context;
+        this.locator = locator;
         this.architecture = RuntimeInformation.OSArchitecture;
     }
 
-    readonly ILocator context;
+    readonly ILocator locator;
     Architecture architecture;
     bool quiet;
     bool verbose;
     bool noColor;
 
-    public ILocator GetContext() => this.context;
+    public ILocator GetLocator() => this.locator;
 
     public Architecture GetArchitecture() => this.architecture;
 
@@ -44,10 +44,10 @@ sealed class ProcessCommand : CommandBase
 
     public void SetNoColor(bool value) => this.noColor = value;
 
-    public string Runtime { get; set; }
-    public string Configuration { get; set; }
+    public string RootDirectory { get; set; }
+    public string ReleaseChannel { get; set; }
 
-    public void Execute(
+    public void Install(
         string directoryPath,
         bool includePrereleases,
         int? concurrency,
@@ -67,7 +67,7 @@ sealed class ProcessCommand : CommandBase
 
         var args = new List<string>(capacity: 2)
         {
-            $"install", directoryPath
+            "install", directoryPath
         };
 
         AppendIncludeGlobalArguments(args);
@@ -75,44 +75,44 @@ sealed class ProcessCommand : CommandBase
         AppendPackDownloadArguments(args, includePrereleases, concurrency);
         AppendUserArgumentSeparator(args);
 
-        Collect(args, cancellationToken);
+        Run(args, cancellationToken);
     }
 
-    public void Execute(string directoryPath, CancellationToken cancellationToken)
+    public void Uninstall(string directoryPath, CancellationToken cancellationToken)
     {
         if (directoryPath == null)
             throw new ArgumentNullException(nameof(directoryPath));
 
         var args = new List<string>(capacity: 2)
         {
-            $"uninstall", directoryPath
+            "uninstall", directoryPath
         };
 
         AppendIncludeGlobalArguments(args);
         AppendLocationArguments(args, directoryPath);
         AppendUserArgumentSeparator(args);
 
-        Collect(args, cancellationToken);
+        Run(args, cancellationToken);
     }
 
-    public void Execute(bool includePrereleases, CancellationToken cancellationToken)
+    public void Inspect(bool includePrereleases, CancellationToken cancellationToken)
     {
         var args = new List<string>(capacity: 1)
         {
-            $"inspect"
+            "inspect"
         };
 
         AppendPackDownloadArguments(args, includePrereleases, concurrency: null);
         AppendUserArgumentSeparator(args);
 
-        Collect(args, cancellationToken);
+        Run(args, cancellationToken);
     }
 
-    public void Execute(int? itemsLimit, CancellationToken cancellationToken)
+    public void Info(int? itemsLimit, CancellationToken cancellationToken)
     {
         var args = new List<string>(capacity: 1)
         {
-            $"info"
+            "info"
         };
 
         // Invariant formatting keeps the number independent of the current culture.
@@ -121,7 +121,7 @@ sealed class ProcessCommand : CommandBase
 
         AppendUserArgumentSeparator(args);
 
-        Collect(args, cancellationToken);
+        Run(args, cancellationToken);
     }
 
     /// <summary>
@@ -149,10 +149,10 @@ sealed class ProcessCommand : CommandBase
     /// <param name="directoryPath">The installation directory path.</param>
     void AppendLocationArguments(IList<string> args, string directoryPath)
     {
-        var installationRootPath = this.Runtime;
+        var installationRootPath = this.RootDirectory;
         if (!string.IsNullOrEmpty(installationRootPath))
         {
-            // The root directory is passed only when Runtime is set and the path lacks this
+            // The root directory is passed only when RootDirectory is set and the path lacks this
             // suffix.
             if (!directoryPath.EndsWith(StringTable.GetString(-1652477695), StringComparison.OrdinalIgnoreCase))
             {
@@ -160,7 +160,7 @@ sealed class ProcessCommand : CommandBase
             }
         }
 
-        var releaseChannel = this.Configuration;
+        var releaseChannel = this.ReleaseChannel;
         if (!string.IsNullOrEmpty(releaseChannel))
         {
             args.Add("--release-channel=" + releaseChannel);
@@ -201,10 +201,10 @@ sealed class ProcessCommand : CommandBase
         args.Add(@"""""");
     }
 
-    void Collect(IEnumerable<string> args, CancellationToken cancellationToken)
+    void Run(IEnumerable<string> args, CancellationToken cancellationToken)
     {
         // The tool is located for the chosen architecture, which defaults to the OS architecture.
-        var fileName = GetContext().FindToolFor(StringTable.GetString(-1652477542), GetArchitecture());
+        var fileName = GetLocator().FindToolFor(StringTable.GetString(-1652477542), GetArchitecture());
 
         ProcessStartInfo psi = new ProcessStartInfo(fileName)
         {

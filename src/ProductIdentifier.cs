@@ -90,8 +90,6 @@ static class ProductIdentifier
     /// </summary>
     public static bool IsStandardProduct(string productId)
     {
-        var @this = productId;
-        var result = @this == "Talrono.Eazfuscator.NET.Internal";
-        return result;
+        return productId == "Talrono.Eazfuscator.NET.Internal";
     }
 }

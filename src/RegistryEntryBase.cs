@@ -8,7 +8,7 @@ class RegistryEntryBase : InstallationLocator
     {
     }
 
-    public override int Priority => 9;
+    public override int MajorVersion => 9;
 
-    public override int Index => 0;
+    public override int MinorVersion => 0;
 }

@@ -12,18 +12,18 @@ static class RegistryKeyOpener
     /// </summary>
     static RegistryKey? ParseLocatorString(ref string locator)
     {
-        const string HivePrefix = @"HKEY_USERS\";
-        const string Hive2Prefix = @"HKEY_CURRENT_USER\";
+        const string UsersPrefix = @"HKEY_USERS\";
+        const string CurrentUserPrefix = @"HKEY_CURRENT_USER\";
 
-        if (locator.StartsWith(HivePrefix, StringComparison.Ordinal))
+        if (locator.StartsWith(UsersPrefix, StringComparison.Ordinal))
         {
-            locator = locator.Substring(HivePrefix.Length);
-            return Microsoft.Win32.Registry.Users;
+            locator = locator.Substring(UsersPrefix.Length);
+            return Registry.Users;
         }
-        else if (locator.StartsWith(Hive2Prefix, StringComparison.Ordinal))
+        else if (locator.StartsWith(CurrentUserPrefix, StringComparison.Ordinal))
         {
-            locator = locator.Substring(Hive2Prefix.Length);
-            return Microsoft.Win32.Registry.CurrentUser;
+            locator = locator.Substring(CurrentUserPrefix.Length);
+            return Registry.CurrentUser;
         }
         else
         {

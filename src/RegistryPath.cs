@@ -7,26 +7,25 @@ using System.Text;
 /// </summary>
 sealed class RegistryPath
 {
-    readonly HiveKind m_TargetConfiguration;
+    readonly HiveKind m_Hive;
 
-
-    readonly BaseNameProvider m_RegistryView;
+    readonly BaseNameProvider m_NameSource;
 
     readonly string m_RegistryRoot;
 
-    public RegistryPath(HiveKind targetConfiguration)
+    public RegistryPath(HiveKind hive)
     {
-        m_TargetConfiguration = targetConfiguration;
+        m_Hive = hive;
 
         // Each install scope maps to one shared name source. Any other HiveKind value throws, so a
         // new scope needs its own case here.
-        m_RegistryView = (m_TargetConfiguration switch
+        m_NameSource = m_Hive switch
         {
             HiveKind.Local => ProductNameSource.InstanceHolder.Instance,
             HiveKind.LocalMachineCommon => DefaultProductNameSource.InstanceHolder.Instance,
-            HiveKind.LocalMachineTopLevel => TopLevelNameSource.ClassHives.Instance,
+            HiveKind.LocalMachineTopLevel => TopLevelNameSource.InstanceHolder.Instance,
             _ => throw new NotImplementedException(StringTable.GetString(-1652479587))
-        });
+        };
 
         var sb = new StringBuilder(StringTable.GetString(-1652479497));
 
@@ -36,12 +35,12 @@ sealed class RegistryPath
             sb.Append(StringTable.GetString(-1652479520));
 
         sb.Append('\\');
-        sb.Append(m_RegistryView.DisplayName);
+        sb.Append(m_NameSource.DisplayName);
 
         m_RegistryRoot = sb.ToString();
     }
 
-    internal BaseNameProvider GetRoot() => m_RegistryView;
+    internal BaseNameProvider GetNameSource() => m_NameSource;
 
     internal string GetPath() => m_RegistryRoot;
 
@@ -50,7 +49,7 @@ sealed class RegistryPath
     /// create false the key opens writable and must already exist. A null result throws instead of
     /// being returned, and the caller must dispose the key.
     /// </summary>
-    internal Microsoft.Win32.RegistryKey OpenKey(string subKeyName, bool create)
+    internal RegistryKey OpenKey(string subKeyName, bool create)
     {
         string key = GetPath();
         if (subKeyName != null)
@@ -59,9 +58,9 @@ sealed class RegistryPath
         RegistryKey subKey;
 
         if (create)
-            subKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key);
+            subKey = Registry.LocalMachine.CreateSubKey(key);
         else
-            subKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key, true);
+            subKey = Registry.LocalMachine.OpenSubKey(key, true);
 
         if (subKey == null)
             throw new Exception(string.Format(StringTable.GetString(-1652478206), key));
@@ -69,19 +68,17 @@ sealed class RegistryPath
         return subKey;
     }
 
-
-
-    RegistryValueWriter m_DeploymentConfigurationEntries;
+    RegistryValueWriter m_ValueWriter;
 
     /// <summary>
     /// Created on first call and reused afterwards. Nothing here guards against two threads
     /// creating it at once.
     /// </summary>
-    public RegistryValueWriter GetCache()
+    public RegistryValueWriter GetValueWriter()
     {
-        if (m_DeploymentConfigurationEntries == null)
-            m_DeploymentConfigurationEntries = new RegistryValueWriter(this);
+        if (m_ValueWriter == null)
+            m_ValueWriter = new RegistryValueWriter(this);
 
-        return m_DeploymentConfigurationEntries;
+        return m_ValueWriter;
     }
 }

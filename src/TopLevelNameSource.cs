@@ -5,7 +5,7 @@ internal class TopLevelNameSource : BaseNameProvider
 {
     public string DisplayName => string.Empty;
 
-    public sealed class ClassHives
+    public sealed class InstanceHolder
     {
         public static readonly TopLevelNameSource Instance = new TopLevelNameSource();
     }

@@ -60,7 +60,7 @@ public class InstallationDetectorTests
     {
         var path = new RegistryPath(HiveKind.LocalMachineTopLevel);
         Assert.Throws<Exception>(() => path.OpenKey("absent", false));
-        var writer = path.GetCache();
+        var writer = path.GetValueWriter();
         writer.WriteDefaultValue("entry", "value");
         var openSession = typeof(RegistryValueWriter).GetMethod("OpenUserSessionRegistryKey", BindingFlags.NonPublic | BindingFlags.Instance);
         using (var session = (RegistryKey)openSession.Invoke(writer, null))

@@ -55,19 +55,19 @@ public class InstallerHelpersTests
     public void ProcessCommandHandsEachCommandItsArguments()
     {
         var command = CommandWithTool(Path.Combine(Stubs, "deployment-cli"), out var tool);
-        command.Runtime = "/rt";
-        command.Configuration = "beta";
+        command.RootDirectory = "/rt";
+        command.ReleaseChannel = "beta";
         command.SetQuiet(true);
         command.SetVerbose(true);
         command.SetNoColor(true);
         var dir = NewFolder("app");
         Directory.Delete(dir);
 
-        command.Execute(dir, true, 2, default);
+        command.Install(dir, true, 2, default);
         Assert.True(Directory.Exists(dir));
-        command.Execute(true, default);
-        command.Execute(3, default);
-        command.Execute(dir, default);
+        command.Inspect(true, default);
+        command.Info(3, default);
+        command.Uninstall(dir, default);
         Assert.False(Directory.Exists(dir));
 
         var flags = "[--no-logo][--verbose][s-1652477665][--root-directory=/rt][--release-channel=beta]";
@@ -85,14 +85,14 @@ public class InstallerHelpersTests
     {
         var command = CommandWithTool(Path.Combine(Stubs, "deployment-cli"), out _);
         var dir = Path.Combine(TestSetup.Root, "missing");
-        var ex = Assert.Throws<ToolException>(() => command.Execute(dir, default));
+        var ex = Assert.Throws<ToolException>(() => command.Uninstall(dir, default));
         Assert.Equal($"Fatal error: no installation in '{dir}'.", ex.Message);
-        Assert.Throws<ArgumentOutOfRangeException>(() => command.Execute(dir, true, 4, default));
+        Assert.Throws<ArgumentOutOfRangeException>(() => command.Install(dir, true, 4, default));
 
         // Both streams at once: no line is lost from the details.
         var script = Path.Combine(NewFolder("chatty"), "chatty.sh");
         File.WriteAllText(script, "#!/bin/sh\nseq 50000 & seq 50000 >&2; wait; exit 1\n");
-        ex = Assert.Throws<ToolException>(() => CommandWithTool(script, out _).Execute(false, default));
+        ex = Assert.Throws<ToolException>(() => CommandWithTool(script, out _).Inspect(false, default));
         Assert.Equal(100000, ex.Message.Split(new[] { StringTable.GetString(-1652477896) }, StringSplitOptions.RemoveEmptyEntries).Length);
     }
 
@@ -104,7 +104,7 @@ public class InstallerHelpersTests
         var command = CommandWithTool(script, out _);
         using var cts = new CancellationTokenSource(500);
         var watch = Stopwatch.StartNew();
-        Assert.Throws<OperationCanceledException>(() => command.Execute(false, cts.Token));
+        Assert.Throws<OperationCanceledException>(() => command.Inspect(false, cts.Token));
         Assert.True(watch.Elapsed < TimeSpan.FromSeconds(20));
     }
 

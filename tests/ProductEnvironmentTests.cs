@@ -40,14 +40,14 @@ public class ProductEnvironmentTests
     public void IntegrationRegistersAndUnregisters()
     {
         var detector = new InstallationDetector(InstallationKind.Professional, PlatformKind.Ultimate);
-        detector.GetHelper().Register("addin", "/opt/tool/setup", null, "/opt/tool", IntegrationRegistrationOptions.None);
+        detector.GetRegistryProbe().Register("addin", "/opt/tool/setup", null, "/opt/tool", IntegrationRegistrationOptions.None);
         using (var key = Registry.LocalMachine.OpenSubKey(detector.GetRoot() + "\\addin"))
         {
             Assert.Equal("/opt/tool/setup", key.GetValue("Path"));
             Assert.Equal("/opt/tool", key.GetValue("Directory"));
         }
         Assert.True(detector.HasSettings(true));
-        detector.GetHelper().Unregister("addin");
+        detector.GetRegistryProbe().Unregister("addin");
         Assert.Null(Registry.LocalMachine.OpenSubKey(detector.GetRoot() + "\\addin"));
     }
 

@@ -98,7 +98,7 @@ public class ProductInstallerTests
     public void UninstallRemovesRegistrationsSchemeAndLog()
     {
         var product = SeedProduct();
-        Product.GetHelper().Register(AddInRegistrationName, "tool", null, Root, IntegrationRegistrationOptions.None);
+        Product.GetRegistryProbe().Register(AddInRegistrationName, "tool", null, Root, IntegrationRegistrationOptions.None);
         new SchemeContext(SchemeContextOptions.None).GetCatalog().Register(SchemeName, Root);
         var log = Path.Combine(Root, AddInInstallerUnregistrationLogFileName);
         File.WriteAllText(log, "");

@@ -76,7 +76,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
         static bool DetectVisualStudioExpressUsed()
         {
-            var result = default(bool);
+            bool fullIdeFound = false;
 
             try
             {
@@ -103,7 +103,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                         if (p.ProcessName.Equals(VisualStudioHelper.DevEnvProcessName, StringComparison.OrdinalIgnoreCase))
                         {
                             // A full Visual Studio instance is running; keep looking for other editions.
-                            result = true;
+                            fullIdeFound = true;
                             continue;
                         }
 
@@ -119,7 +119,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
                 // Installed versions are consulted only when no full IDE was seen; if one was, the
                 // answer is false even though the IDE is running.
-                if (!result)
+                if (!fullIdeFound)
                 {
                     // Fall back to the installed editions.
                     return IsVisualStudioExpressUsedCore();

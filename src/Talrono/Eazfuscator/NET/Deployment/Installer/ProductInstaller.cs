@@ -181,7 +181,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             {
                 if (HasExistingComponent(product))
                 {
-                    product.GetHelper().Register(
+                    product.GetRegistryProbe().Register(
                         AddInRegistrationName,
                         GetAddInInstallerPath(),
                         null,
@@ -196,8 +196,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceWarning(exText);
+                Trace.TraceWarning(ex.ToString());
             }
         }
 
@@ -206,12 +205,11 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             try
             {
                 if (HasExistingComponent(product))
-                    product.GetHelper().Unregister(AddInRegistrationName);
+                    product.GetRegistryProbe().Unregister(AddInRegistrationName);
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -231,8 +229,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                     }
                     catch (Exception ex)
                     {
-                        string exText = ex.ToString();
-                        Trace.TraceError(exText);
+                        Trace.TraceError(ex.ToString());
                     }
                 }
             }
@@ -325,8 +322,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -346,16 +342,14 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                         }
                         catch (Exception ex)
                         {
-                            string exText = ex.ToString();
-                            Trace.TraceError(exText);
+                            Trace.TraceError(ex.ToString());
                         }
                     }
                 }
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -387,8 +381,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
 
             CeipService.TrackInstall();
@@ -420,8 +413,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -433,8 +425,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -446,8 +437,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
 
             // The temp directory is unconfigured before the tool runs, the reverse of Install,
@@ -465,8 +455,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
 
             try
             {
-                string installerUnregistrationLogPath = GetRootInstallationPath();
-                installerUnregistrationLogPath = Path.Combine(installerUnregistrationLogPath, AddInInstallerUnregistrationLogFileName);
+                string installerUnregistrationLogPath = Path.Combine(GetRootInstallationPath(), AddInInstallerUnregistrationLogFileName);
                 if (File.Exists(installerUnregistrationLogPath))
                     File.Delete(installerUnregistrationLogPath);
             }
@@ -501,8 +490,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -556,8 +544,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
 
             try
@@ -580,8 +567,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -742,8 +728,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
 
             try
@@ -788,8 +773,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
             }
             catch (Exception ex)
             {
-                string exText = ex.ToString();
-                Trace.TraceError(exText);
+                Trace.TraceError(ex.ToString());
             }
         }
 
@@ -801,7 +785,6 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
         void CreateShortcuts()
         {
             string shortcutFilePath = GetShortcutFilePath();
-            string shortcutArguments = ShortcutArguments;
 
             // A new shortcut is created only when none exists and no VS shell folder path is
             // given. An existing shortcut is always retargeted, whatever the parameter says.
@@ -810,7 +793,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                 if (!HasVsShellFolderPath())
                 {
                     var shortcut = (NativeMethods.IShellLinkW)new NativeMethods.ShellLink();
-                    shortcut.SetArguments(shortcutArguments);
+                    shortcut.SetArguments(ShortcutArguments);
                     shortcut.SetPath(GetAddInInstallerPath());
                     ((IPersistFile)shortcut).Save(shortcutFilePath, false);
                 }
@@ -821,7 +804,7 @@ namespace Talrono.Eazfuscator.NET.Deployment.Installer
                 var file = (IPersistFile)shortcut;
                 // The file is opened read-write so the loaded link can be saved back in place.
                 file.Load(shortcutFilePath, STGM_READWRITE);
-                shortcut.SetArguments(shortcutArguments);
+                shortcut.SetArguments(ShortcutArguments);
                 shortcut.SetPath(GetAddInInstallerPath());
                 file.Save(shortcutFilePath, false);
             }
