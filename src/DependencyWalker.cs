@@ -20,9 +20,9 @@ internal sealed partial class DependencyWalker
 			bool finished = false;
 			try
 			{
-				int num = this.state;
+				int currentState = this.state;
 				DependencyWalker walker = this.owner;
-				if (num == 0)
+				if (currentState == 0)
 				{
 					this.state = -1;
 					// An empty scope yields nothing unless IncludeEmpty is set.
@@ -34,7 +34,7 @@ internal sealed partial class DependencyWalker
 					this.declarations = this.scope.GetDeclarations().GetEnumerator();
 					this.state = -3;
 				}
-				else if (num == 1)
+				else if (currentState == 1)
 				{
 					// Resumes after a yielded dependency. The same declaration enumerator
 					// continues from where it stopped.

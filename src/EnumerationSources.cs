@@ -9,7 +9,7 @@ static class EnumerationSources
     /// </summary>
     public static IEnumerable<RegistryKey> EnumerateSubkeys(RegistryKey registryKey)
     {
-        foreach (string x in registryKey.GetSubKeyNames())
-            yield return registryKey.OpenSubKey(x, true);
+        foreach (string name in registryKey.GetSubKeyNames())
+            yield return registryKey.OpenSubKey(name, true);
     }
 }

@@ -18,12 +18,12 @@ internal sealed partial class NavigationTargetProvider : ITargetProvider {
                 var kind = member.GetKind();
                 // Only the five injector keyword kinds qualify, and the symbol's location must
                 // pass IsAccessible.
-                if ((kind == SyntaxKind.KeywordInjector || kind == SyntaxKind.KeywordExportedInjector || kind == SyntaxKind.KeywordPublicExportedInjector || kind == SyntaxKind.KeywordInternalInjector || kind == SyntaxKind.KeywordPrivateInjector) && IsAccessible(((SymbolBase)symbol).Location)) {
-                    var name = symbol.GetTarget();
+                if ((kind == SyntaxKind.KeywordInjector || kind == SyntaxKind.KeywordExportedInjector || kind == SyntaxKind.KeywordPublicExportedInjector || kind == SyntaxKind.KeywordInternalInjector || kind == SyntaxKind.KeywordPrivateInjector) && IsAccessible(symbol.Location)) {
+                    var target = symbol.GetTarget();
                     // A null target or one already in _done is skipped; _done is only read here,
                     // never added to.
-                    if (name != null && !_done.Contains(name)) {
-                        yield return name;
+                    if (target != null && !_done.Contains(target)) {
+                        yield return target;
                     }
                 }
             }

@@ -8,11 +8,11 @@ using System.Text;
 /// </summary>
 static class ProcessCapture
 {
-    public static string RunProcess(string commandLine, string arguments)
+    public static string RunProcess(string fileName, string arguments)
     {
         var builder = new StringBuilder();
 
-        var proc = new Process()
+        using var proc = new Process()
         {
             StartInfo =
             {
@@ -37,9 +37,7 @@ static class ProcessCapture
                 builder.AppendLine(evt.Data);
         }
 
-        using var _ = proc;
-
-        proc.StartInfo.FileName = commandLine;
+        proc.StartInfo.FileName = fileName;
         proc.StartInfo.Arguments = arguments;
         proc.ErrorDataReceived += receivedOutput;
         proc.OutputDataReceived += receivedOutput;
@@ -50,7 +48,7 @@ static class ProcessCapture
         }
         catch (Exception ex)
         {
-            throw new Exception($"Process \"{commandLine}\" start failure.", ex);
+            throw new Exception($"Process \"{fileName}\" start failure.", ex);
         }
 
         // Both streams are read asynchronously so neither pipe can fill and stall the child. The
@@ -69,7 +67,7 @@ static class ProcessCapture
             output = RemoveCommandPrefixFromStartOfOutput(output, "Fatal error: ");
             var message = output;
 
-            output = Path.GetFileName(commandLine);
+            output = Path.GetFileName(fileName);
             if (message.Length > 0)
                 output += ": " + message;
 
