@@ -20,8 +20,8 @@ internal abstract class NamespaceResolverBase
 	/// Only the schema context is set; resolver and SourceAssembly stay null until assigned
 	/// elsewhere.
 	/// </summary>
-	protected NamespaceResolverBase(XamlSchemaContext sc)
+	protected NamespaceResolverBase(XamlSchemaContext schemaContext)
 	{
-		this.schemaContext = sc;
+		this.schemaContext = schemaContext;
 	}
 }

@@ -17,13 +17,13 @@ internal sealed class XmlReaderAdapter
 	NamespaceScope scope;
 	bool finished;
 	
-	internal XmlReaderAdapter(ReaderContext sctx, XmlReader r, XamlXmlReaderSettings settings)
+	internal XmlReaderAdapter(ReaderContext context, XmlReader reader, XamlXmlReaderSettings settings)
 	{
-		this.reader = r;
+		this.reader = reader;
 		// Line info is kept only when requested and the reader supports it; otherwise lineInfo is
 		// null.
-		this.lineInfo = settings.ProvideLineInfo ? r as IXmlLineInfo : null;
-		this.context = sctx;
+		this.lineInfo = settings.ProvideLineInfo ? reader as IXmlLineInfo : null;
+		this.context = context;
 		this.whitespace = new WhitespaceHandler();
 		this.pending = new Queue<ReaderNode>();
 		this.settings = settings;
